@@ -69,5 +69,17 @@ namespace  LanteRia.Components.WindowsUI {
 		
 	}
 
+	// A collection editor for the column styles of an extended dataGrid table style
+	// that offers the grid's own column styles and the library's image column as the types of new items.
+	public class ExtendedDataGridColumnStylesCollectionEditor:CollectionEditor {
+		public ExtendedDataGridColumnStylesCollectionEditor(System.Type type):base(type) {
+		}
+
+		protected override System.Type[] CreateNewItemTypes  ()  {
+			Type[] allTypes = {typeof(DataGridTextBoxColumn), typeof(DataGridBoolColumn), typeof(ExtendedDataGridImageColumn)};
+			return allTypes;
+		}
+	}
+
 	
 }

@@ -9,6 +9,7 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.Resources;
 using System.Reflection;
+using System.IO;
 
 namespace LanteRia.Components.WindowsUI
 {
@@ -42,7 +43,7 @@ namespace LanteRia.Components.WindowsUI
 					}
 					// The resource names must match the embedded resources of the Windows Forms
 					// assembly exactly.
-					dataGridRowPencil = new Bitmap(systemWindowsFormsAssembly.GetManifestResourceStream("System.Windows.Forms.DataGridRow.pencil.bmp"));
+					dataGridRowPencil = new Bitmap(GetRowMarkerStream("System.Windows.Forms.DataGridRow.pencil.bmp"));
 				}
 				return dataGridRowPencil;
 			}
@@ -58,7 +59,7 @@ namespace LanteRia.Components.WindowsUI
 					{
 						systemWindowsFormsAssembly = GetSystemWindowsFormsAssembly();
 					}
-					dataGridRowError = new Bitmap(systemWindowsFormsAssembly.GetManifestResourceStream("System.Windows.Forms.DataGridRow.error.bmp"));
+					dataGridRowError = new Bitmap(GetRowMarkerStream("System.Windows.Forms.DataGridRow.error.bmp"));
 				}
 				return dataGridRowError;
 			}
@@ -74,7 +75,7 @@ namespace LanteRia.Components.WindowsUI
 					{
 						systemWindowsFormsAssembly = GetSystemWindowsFormsAssembly();
 					}
-					dataGridRowRight = new Bitmap(systemWindowsFormsAssembly.GetManifestResourceStream("System.Windows.Forms.DataGridRow.right.bmp"));
+					dataGridRowRight = new Bitmap(GetRowMarkerStream("System.Windows.Forms.DataGridRow.right.bmp"));
 				}
 				return dataGridRowRight;
 			}
@@ -90,7 +91,7 @@ namespace LanteRia.Components.WindowsUI
 					{
 						systemWindowsFormsAssembly = GetSystemWindowsFormsAssembly();
 					}
-					dataGridRowStar = new Bitmap(systemWindowsFormsAssembly.GetManifestResourceStream("System.Windows.Forms.DataGridRow.star.bmp"));
+					dataGridRowStar = new Bitmap(GetRowMarkerStream("System.Windows.Forms.DataGridRow.star.bmp"));
 				}
 				return dataGridRowStar;
 			}
@@ -114,6 +115,21 @@ namespace LanteRia.Components.WindowsUI
 				dataGridRowPencil = null;
 			}
 		}
+
+        /// <summary>
+        /// Reads a row marker from the Windows Forms assembly, or, where that assembly does not
+        /// hold it (Mono's does not), the blank placeholder that this library carries under the
+        /// same name.
+        /// </summary>
+        private static Stream GetRowMarkerStream(string name)
+        {
+            Stream stream = systemWindowsFormsAssembly.GetManifestResourceStream(name);
+            if (stream == null)
+            {
+                stream = typeof(ResourceCache).Assembly.GetManifestResourceStream(name);
+            }
+            return stream;
+        }
 
         private static Assembly GetSystemWindowsFormsAssembly()
         {

@@ -34,7 +34,7 @@ namespace LanteRia.Components.WindowsUI
 		}
 		#endregion
 
-		private static bool IsAppUsingComCtrl6()
+		internal static bool IsAppUsingComCtrl6()
 		{
 			DLLVERSIONINFO verInfo = new DLLVERSIONINFO();
 

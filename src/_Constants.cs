@@ -108,4 +108,33 @@ namespace LanteRia.Components.WindowsUI
 		/// </summary>
 		HidePrefix = 0x100000
 	}
+
+	/// <summary>
+	/// The same text attributes as <see cref="TextRenderFormat" />, as the uint flags that the
+	/// native DrawText call takes, together with the flag that only measures the text.
+	/// </summary>
+	internal sealed class RenderTextFormat
+	{
+		private RenderTextFormat() {}
+
+		public const uint Left = (uint)TextRenderFormat.Left;
+		public const uint Center = (uint)TextRenderFormat.Center;
+		public const uint Right = (uint)TextRenderFormat.Right;
+		public const uint HidePrefix = (uint)TextRenderFormat.HidePrefix;
+		/// <summary>
+		/// Measures the text into the rectangle instead of drawing it.
+		/// </summary>
+		public const uint CalculateRectangle = NativeMethods.DT_CALCRECT;
+	}
+
+	/// <summary>
+	/// Parts of the Button theme class.
+	/// </summary>
+	internal enum ThemePart
+	{
+		/// <summary>
+		/// The push button.
+		/// </summary>
+		Button = NativeMethods.BP_PUSHBUTTON
+	}
 }

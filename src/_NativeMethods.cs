@@ -145,6 +145,26 @@ namespace LanteRia.Components.WindowsUI
 		public BalloonIcon dwInfoFlags;
 	}
 
+	/// <summary>
+	/// A rectangle given by its edges, as the native calls take it.
+	/// </summary>
+	[StructLayout(LayoutKind.Sequential)]
+	internal struct RECT
+	{
+		public int left;
+		public int top;
+		public int right;
+		public int bottom;
+
+		public RECT(int left, int top, int right, int bottom)
+		{
+			this.left = left;
+			this.top = top;
+			this.right = right;
+			this.bottom = bottom;
+		}
+	}
+
 	[StructLayout(LayoutKind.Sequential)]
 	internal struct TPMPARAMS
 	{
