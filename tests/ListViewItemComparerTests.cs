@@ -1,0 +1,86 @@
+using System.Collections.Generic;
+using System.Globalization;
+using System.Threading;
+using System.Windows.Forms;
+using Xunit;
+
+namespace LanteRia.Components.WindowsUI.Tests
+{
+	public class ListViewItemComparerTests
+	{
+		public class Sale
+		{
+			private int amount;
+			public Sale(int amount) { this.amount = amount; }
+			public int Amount { get { return this.amount; } }
+		}
+
+		private static string[] Texts(ListView listView)
+		{
+			List<string> texts = new List<string>();
+			foreach (ListViewItem item in listView.Items)
+			{
+				texts.Add(item.Text);
+			}
+			return texts.ToArray();
+		}
+
+		private static ExtendedListView UnboundList(params string[] texts)
+		{
+			ExtendedListView listView = new ExtendedListView();
+			ExtendedColumnHeader column = new ExtendedColumnHeader();
+			listView.Columns.Add(column);
+			foreach (string text in texts)
+			{
+				listView.Items.Add(text);
+			}
+			return listView;
+		}
+
+		[Fact]
+		public void UnboundTextSortsAsTextOrAsCurrencyWhenGuessing()
+		{
+			ExtendedListView listView = UnboundList("$99", "$1,200.50", "$5");
+			using (new Host(listView))
+			{
+
+			listView.ListViewItemSorter = new ListViewItemComparer(listView.Columns[0], SortOrder.Ascending);
+			Assert.Equal(new[] { "$1,200.50", "$5", "$99" }, Texts(listView));
+
+			// Currency text parses in the current culture's format.
+			CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+			Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
+			try
+			{
+				listView.GuessDataTypes = true;
+				listView.ListViewItemSorter = new ListViewItemComparer(listView.Columns[0], SortOrder.Ascending);
+				Assert.Equal(new[] { "$5", "$99", "$1,200.50" }, Texts(listView));
+
+				listView.ListViewItemSorter = new ListViewItemComparer(listView.Columns[0], SortOrder.Descending);
+				Assert.Equal(new[] { "$1,200.50", "$99", "$5" }, Texts(listView));
+			}
+			finally
+			{
+				Thread.CurrentThread.CurrentCulture = culture;
+			}
+			}
+		}
+
+		[Fact]
+		public void BoundValuesCompareAsValues()
+		{
+			ExtendedListView listView = new ExtendedListView();
+			using (new Host(listView))
+			{
+			ExtendedColumnHeader column = new ExtendedColumnHeader();
+			column.MappingName = "Amount";
+			listView.Columns.Add(column);
+			listView.DataSource = new List<Sale>(new[] { new Sale(10), new Sale(9), new Sale(100) });
+
+			listView.ListViewItemSorter = new ListViewItemComparer(column, SortOrder.Ascending);
+
+			Assert.Equal(new[] { "9", "10", "100" }, Texts(listView));
+			}
+		}
+	}
+}
