@@ -5,6 +5,7 @@
  * by one pixel, with width 1 and at least 2 pixels each way. Otherwise it draws one ForeColor line
  * of width LineWidth. Text, BackColor and TabIndex are hidden from the designer and the editor.
  */
+using System;
 using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
@@ -168,10 +169,14 @@ namespace LanteRia.Components.WindowsUI
 		#region Overrides
 		
 		/// <summary>
-		/// Left empty so that no background is painted over what is underneath.
+		/// Paints no background, so that what is underneath shows. Mono's Windows Forms away from
+		/// Windows ignores WS_EX_TRANSPARENT and leaves nothing underneath, so there the parent's
+		/// colour is painted instead.
 		/// </summary>
 		protected override void OnPaintBackground(PaintEventArgs pevent)
 		{
+			if (Environment.OSVersion.Platform == PlatformID.Unix)
+				base.OnPaintBackground(pevent);
 		}
 
 		protected override void OnPaint(PaintEventArgs e)

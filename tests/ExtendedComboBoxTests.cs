@@ -1,0 +1,108 @@
+using System.Data;
+using System.Drawing;
+using System.Windows.Forms;
+using Xunit;
+
+namespace LanteRia.Components.WindowsUI.Tests
+{
+	public class ExtendedComboBoxTests
+	{
+		private class DrawnComboBox : ExtendedComboBox
+		{
+			public Bitmap DrawItem(int index)
+			{
+				Bitmap bitmap = new Bitmap(150, 16);
+				using (Graphics graphics = Graphics.FromImage(bitmap))
+				{
+					this.OnDrawItem(new DrawItemEventArgs(graphics, this.Font, new Rectangle(0, 0, 150, 16), index, DrawItemState.None, Color.Black, Color.White));
+				}
+				return bitmap;
+			}
+		}
+
+		public class Fruit
+		{
+			private int imageIndex;
+			public Fruit(int imageIndex) { this.imageIndex = imageIndex; }
+			public int ImageIndex { get { return this.imageIndex; } }
+			public override string ToString() { return "Fruit"; }
+		}
+
+		private static ImageList RedSquare()
+		{
+			Bitmap red = new Bitmap(16, 16);
+			using (Graphics graphics = Graphics.FromImage(red))
+			{
+				graphics.Clear(Color.Red);
+			}
+			ImageList images = new ImageList();
+			images.Images.Add(red);
+			return images;
+		}
+
+		private static bool HasImage(Bitmap item)
+		{
+			return item.GetPixel(8, 8).R > 200 && item.GetPixel(8, 8).G < 50;
+		}
+
+		[Fact]
+		public void ImageListSwitchesToOwnerDrawingOfImagesAndFonts()
+		{
+			DrawnComboBox comboBox = new DrawnComboBox();
+			using (new Host(comboBox))
+			{
+				ExtendedComboBoxItem withImage = new ExtendedComboBoxItem();
+				withImage.Text = "Apple";
+				withImage.ImageIndex = 0;
+				ExtendedComboBoxItem plain = new ExtendedComboBoxItem();
+				plain.Text = "Apple";
+				ExtendedComboBoxItem bold = new ExtendedComboBoxItem();
+				bold.Text = "Apple";
+				bold.Font = new Font(comboBox.Font, FontStyle.Bold);
+				comboBox.ExtendedComboBoxItems.Add(withImage);
+				comboBox.ExtendedComboBoxItems.Add(plain);
+				comboBox.ExtendedComboBoxItems.Add(bold);
+				Assert.Equal(3, comboBox.Items.Count);
+				Assert.Same(bold, comboBox.Items[2]);
+
+				comboBox.ImageList = RedSquare();
+				Assert.Equal(DrawMode.OwnerDrawFixed, ((ComboBox)comboBox).DrawMode);
+
+				Bitmap first = comboBox.DrawItem(0);
+				Bitmap second = comboBox.DrawItem(1);
+				Rectangle text = new Rectangle(18, 0, 100, 16);
+				Assert.True(HasImage(first));
+				Assert.False(HasImage(second));
+				Assert.True(Host.Dark(first, text) > 0);
+				Assert.True(Host.Dark(comboBox.DrawItem(2), text) > Host.Dark(second, text));
+			}
+		}
+
+		[Fact]
+		public void BoundRowsAndObjectsGiveTheirImageIndex()
+		{
+			DataTable table = new DataTable();
+			table.Columns.Add("Id", typeof(int));
+			table.Columns.Add("Name", typeof(string));
+			table.Columns.Add("ImageIndex", typeof(int));
+			table.Rows.Add(1, "Apple", 0);
+			table.Rows.Add(2, "Pear", System.DBNull.Value);
+			DrawnComboBox rows = new DrawnComboBox();
+			DrawnComboBox objects = new DrawnComboBox();
+			objects.Top = 30;
+			using (new Host(rows, objects))
+			{
+				rows.DataSource = table;
+				rows.ImageList = RedSquare();
+				Assert.True(HasImage(rows.DrawItem(0)));
+				Assert.False(HasImage(rows.DrawItem(1)));
+
+				objects.Items.Add(new Fruit(0));
+				objects.Items.Add(new Fruit(-1));
+				objects.ImageList = RedSquare();
+				Assert.True(HasImage(objects.DrawItem(0)));
+				Assert.False(HasImage(objects.DrawItem(1)));
+			}
+		}
+	}
+}
