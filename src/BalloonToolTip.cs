@@ -158,11 +158,10 @@ namespace LanteRia.Components.WindowsUI
 			// the control's handle appears.
 			if (!hasAdvToolTip && !noCaption)
 			{
-				// Recreate the native tooltip handle...
+				// Recreate the native tooltip handle, registering the controls again...
 				if (nativeWindow.IsHandleCreated) 
 				{
-					DestroyHandle();
-					CreateHandle();
+					RecreateHandle();
 				}
 
 				control.HandleCreated += new EventHandler(control_HandleCreated);
@@ -788,9 +787,10 @@ namespace LanteRia.Components.WindowsUI
 
 		private void topLevelControl_HandleDestroyed(object sender, EventArgs e) 
 		{
-			// The tooltip window is owned by this window, so it is destroyed with it. The Handle
-			// property rebuilds it on demand.
+			// The tooltip window is owned by this window, so it is destroyed with it, and its tools
+			// with it. The Handle property rebuilds it on demand, and the tools are added again.
 			DestroyHandle();
+			created.Clear();
 		}
 
 		private void topLevelControl_ParentChanged(object sender, EventArgs e) 
@@ -874,6 +874,23 @@ namespace LanteRia.Components.WindowsUI
 				NativeMethods.SetWindowPos(hwndTip, NativeMethods.HWND_TOPMOST, 0, 0, 0, 0, NativeMethods.SWP_NOACTIVATE | NativeMethods.SWP_NOSIZE | NativeMethods.SWP_NOMOVE);
 			}
 
+			/// <summary>
+			/// Mono's Windows Forms away from Windows destroys only the windows of controls and
+			/// throws InvalidCastException for this one; its handle is then released instead, so
+			/// that the next tooltip window is created afresh.
+			/// </summary>
+			public override void DestroyHandle()
+			{
+				try
+				{
+					base.DestroyHandle();
+				}
+				catch (InvalidCastException)
+				{
+					this.ReleaseHandle();
+				}
+			}
+
 			public CreateParams GetCreateParams(IWin32Window topLevelControl) 
 			{
 				CreateParams cp = new CreateParams();
@@ -883,7 +900,8 @@ namespace LanteRia.Components.WindowsUI
 				cp.ClassName = NativeMethods.TOOLTIPS_CLASS;
 				cp.Style = NativeMethods.WS_POPUP | NativeMethods.TTS_BALLOON;
 				cp.ExStyle = 0;
-				cp.Caption = null;
+				// An empty caption, as null gives on Windows; Mono's Windows Forms refuses null.
+				cp.Caption = string.Empty;
 
 				return cp;
 			}

@@ -69,8 +69,9 @@ namespace LanteRia.Components.WindowsUI
 		/// </summary>
 		private bool lengthExceeded = false;
 		/// <summary>
-		/// Set by IsValid(string) when parsing overflows decimal, and read by the Text setter and
-		/// OnLeave to clamp to Maximum or Minimum instead of resetting to zero.
+		/// Set by IsValid(string) when parsing overflows decimal and cleared at the start of each
+		/// such check, and read by the Text setter and OnLeave to clamp to Maximum or Minimum
+		/// instead of resetting to zero.
 		/// </summary>
 		private bool overflowExceptionOccurred = false;
 
@@ -730,6 +731,7 @@ namespace LanteRia.Components.WindowsUI
 		/// </summary>
 		private bool IsValid(string text)
 		{
+			this.overflowExceptionOccurred = false;
 			if (text == null || text.Length == 0)
 			{
 				if (this.allowEmpty)

@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using System.Globalization;
-using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 
@@ -48,9 +46,7 @@ namespace LanteRia.Components.WindowsUI.Tests
 			Assert.Equal(new[] { "$1,200.50", "$5", "$99" }, Texts(listView));
 
 			// Currency text parses in the current culture's format.
-			CultureInfo culture = Thread.CurrentThread.CurrentCulture;
-			Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
-			try
+			using (new EnglishCulture())
 			{
 				listView.GuessDataTypes = true;
 				listView.ListViewItemSorter = new ListViewItemComparer(listView.Columns[0], SortOrder.Ascending);
@@ -58,10 +54,6 @@ namespace LanteRia.Components.WindowsUI.Tests
 
 				listView.ListViewItemSorter = new ListViewItemComparer(listView.Columns[0], SortOrder.Descending);
 				Assert.Equal(new[] { "$1,200.50", "$99", "$5" }, Texts(listView));
-			}
-			finally
-			{
-				Thread.CurrentThread.CurrentCulture = culture;
 			}
 			}
 		}

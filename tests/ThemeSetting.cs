@@ -1,4 +1,6 @@
 using System;
+using System.Globalization;
+using System.Threading;
 
 namespace LanteRia.Components.WindowsUI.Tests
 {
@@ -18,6 +20,25 @@ namespace LanteRia.Components.WindowsUI.Tests
 		public void Dispose()
 		{
 			Environment.SetEnvironmentVariable("WIN32STUB_THEME", this.previous);
+		}
+	}
+
+	/// <summary>
+	/// Runs in the en-US culture for the life of the object, as the number controls read their
+	/// symbols from the current culture.
+	/// </summary>
+	internal sealed class EnglishCulture : IDisposable
+	{
+		private readonly CultureInfo previous = Thread.CurrentThread.CurrentCulture;
+
+		public EnglishCulture()
+		{
+			Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
+		}
+
+		public void Dispose()
+		{
+			Thread.CurrentThread.CurrentCulture = this.previous;
 		}
 	}
 }

@@ -75,6 +75,7 @@ int GdipReleaseDC(void *g, void *hdc);
 #define TTM_ADDTOOL 0x432
 #define TTM_DELTOOL 0x433
 #define TTM_SETTOOLINFO 0x436
+#define TTM_GETCURRENTTOOL 0x43B
 #define EM_SETREADONLY 0xCF
 #define EM_SHOWBALLOONTIP 0x1503
 
@@ -576,6 +577,13 @@ intptr_t SendMessage(void *hwnd, unsigned int msg, intptr_t wParam, intptr_t lPa
 		for (tool = &Tip(hwnd)->tools; *tool; tool = &(*tool)->next)
 			count++;
 		return count;
+	case TTM_GETCURRENTTOOL:
+		/* The tool whose tracking balloon shows, while the tool tip is active. */
+		if (!Tip(hwnd)->tracking || !Tip(hwnd)->active)
+			return FALSE;
+		if (info)
+			info->uId = Tip(hwnd)->tracking;
+		return TRUE;
 	case TTM_SETTITLE:
 		free(Tip(hwnd)->title);
 		Tip(hwnd)->title = Copy((const char *)lParam);
