@@ -40,7 +40,7 @@ namespace LanteRia.Components.WindowsUI
                    KnownColor knownColor = value.ToKnownColor();
                    
                     int index = ((int)knownColor - (int)KnownColor.Transparent);
-                   if (index > 0 && index < this.Items.Count)
+                   if (index >= 0 && index < this.Items.Count)
                        this.SelectedIndex = (int)knownColor - (int)KnownColor.Transparent;
                 }
             }

@@ -488,6 +488,14 @@ namespace LanteRia.Components.WindowsUI
 			}
 		}
 		
+		protected override void OnBindingContextChanged(EventArgs e)
+		{
+			// Binding resets the selection of the row's list controls, so the item's values are
+			// loaded again afterwards.
+			base.OnBindingContextChanged(e);
+			DataBind();
+		}
+
 		protected override void OnResize(EventArgs e)
 		{
 			// The whole row is repainted on resize because the header and body borders are drawn
@@ -823,14 +831,15 @@ namespace LanteRia.Components.WindowsUI
 		#region Event Handling
 		private void HandleValueChanged(Control sender)
 		{
+			bool startsEdit = !isEditing;
 			if(!cancelEditHandler)
 				Edit();
 
-			// While this row is still new, a value change appends another new row below it. The
-			// repeater's last control is detached and re-added after the new row, so it stays last
-			// at TabIndex two past this row. For a row at Y 192 with height 96, the new row lands
-			// at 288 and the last control at 384.
-			if (isNew)
+			// While this row is still new, the change that starts its edit appends another new row
+			// below it. The repeater's last control is detached and re-added after the new row, so
+			// it stays last at TabIndex two past this row. For a row at Y 192 with height 96, the
+			// new row lands at 288 and the last control at 384.
+			if (isNew && startsEdit && isEditing)
 			{
 				DataRepeater dataRepeater = (DataRepeater)this.Parent;
 
@@ -886,7 +895,10 @@ namespace LanteRia.Components.WindowsUI
 		}
 		private void listControl_SelectedValueChanged(object sender, System.EventArgs e)
 		{
-			HandleValueChanged((Control)sender);
+			// A list control also changes its selection when it is bound; only a change made in
+			// the focused control is an edit.
+			if (((Control)sender).Focused)
+				HandleValueChanged((Control)sender);
 		}
 		private void dateTimePicker_ValueChanged(object sender, System.EventArgs e)
 		{

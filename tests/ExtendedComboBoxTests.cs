@@ -9,7 +9,7 @@ namespace LanteRia.Components.WindowsUI.Tests
 	{
 		private class DrawnComboBox : ExtendedComboBox
 		{
-			public Bitmap DrawItem(int index)
+			public Bitmap Draw(int index)
 			{
 				Bitmap bitmap = new Bitmap(150, 16);
 				using (Graphics graphics = Graphics.FromImage(bitmap))
@@ -68,13 +68,13 @@ namespace LanteRia.Components.WindowsUI.Tests
 				comboBox.ImageList = RedSquare();
 				Assert.Equal(DrawMode.OwnerDrawFixed, ((ComboBox)comboBox).DrawMode);
 
-				Bitmap first = comboBox.DrawItem(0);
-				Bitmap second = comboBox.DrawItem(1);
+				Bitmap first = comboBox.Draw(0);
+				Bitmap second = comboBox.Draw(1);
 				Rectangle text = new Rectangle(18, 0, 100, 16);
 				Assert.True(HasImage(first));
 				Assert.False(HasImage(second));
 				Assert.True(Host.Dark(first, text) > 0);
-				Assert.True(Host.Dark(comboBox.DrawItem(2), text) > Host.Dark(second, text));
+				Assert.True(Host.Dark(comboBox.Draw(2), text) > Host.Dark(second, text));
 			}
 		}
 
@@ -94,14 +94,14 @@ namespace LanteRia.Components.WindowsUI.Tests
 			{
 				rows.DataSource = table;
 				rows.ImageList = RedSquare();
-				Assert.True(HasImage(rows.DrawItem(0)));
-				Assert.False(HasImage(rows.DrawItem(1)));
+				Assert.True(HasImage(rows.Draw(0)));
+				Assert.False(HasImage(rows.Draw(1)));
 
 				objects.Items.Add(new Fruit(0));
 				objects.Items.Add(new Fruit(-1));
 				objects.ImageList = RedSquare();
-				Assert.True(HasImage(objects.DrawItem(0)));
-				Assert.False(HasImage(objects.DrawItem(1)));
+				Assert.True(HasImage(objects.Draw(0)));
+				Assert.False(HasImage(objects.Draw(1)));
 			}
 		}
 	}
