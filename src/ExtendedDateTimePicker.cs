@@ -40,8 +40,8 @@ namespace LanteRia.Components.WindowsUI {
 			}
 			set {
    				// Writes base.Checked rather than the Checked property, so this setter does not
-   				// itself call OnCheckedChanged or ResetFocus. A value that is not DBNull must be a
-   				// DateTime for the cast.
+   				// call ResetFocus, and calls OnCheckedChanged only when the field does not follow
+   				// the new state yet. A value that is not DBNull must be a DateTime for the cast.
    				if (Convert.IsDBNull(value)) {
    					base.Checked = false;
    					}
@@ -49,6 +49,10 @@ namespace LanteRia.Components.WindowsUI {
    					base.Checked = true;
    					base.Value = (DateTime) value;
    					}
+   				// Where Checked changes without the window message that WndProc watches, as in
+   				// Mono's Windows Forms, the field is made to follow the new state here.
+   				if (base.Checked == (base.Format == DateTimePickerFormat.Custom && base.CustomFormat == " "))
+   					OnCheckedChanged(EventArgs.Empty);
 			}
 		}
 	bool userHasSetValue = false;

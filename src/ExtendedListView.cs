@@ -665,6 +665,9 @@ namespace LanteRia.Components.WindowsUI
 					WmThemeChanged();
 					break;
 
+				// Mono's Windows Forms erases the background within WM_PAINT and sends no
+				// WM_ERASEBKGND, so the label follows the rows on either.
+				case NativeMethods.WM_Paint:
 				case NativeMethods.WM_ERASEBKGND:
 					WmEraseBackground();
 					break;

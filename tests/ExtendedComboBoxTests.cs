@@ -9,6 +9,13 @@ namespace LanteRia.Components.WindowsUI.Tests
 	{
 		private class DrawnComboBox : ExtendedComboBox
 		{
+			public bool Type(char key)
+			{
+				KeyPressEventArgs e = new KeyPressEventArgs(key);
+				this.OnKeyPress(e);
+				return e.Handled;
+			}
+
 			public Bitmap Draw(int index)
 			{
 				Bitmap bitmap = new Bitmap(150, 16);
@@ -102,6 +109,103 @@ namespace LanteRia.Components.WindowsUI.Tests
 				objects.ImageList = RedSquare();
 				Assert.True(HasImage(objects.Draw(0)));
 				Assert.False(HasImage(objects.Draw(1)));
+			}
+		}
+
+		[Fact]
+		public void ReadOnlyDisablesTheListAndTellsOfTheChange()
+		{
+			ExtendedComboBox comboBox = new ExtendedComboBox();
+			int changes = 0;
+			comboBox.ReadOnlyChanged += delegate { changes++; };
+			comboBox.ReadOnly = true;
+			Assert.Equal(0, changes);
+			using (new Host(comboBox))
+			{
+				Assert.False(comboBox.Enabled);
+				comboBox.ReadOnly = false;
+				Assert.True(comboBox.Enabled);
+				comboBox.ReadOnly = true;
+				Assert.False(comboBox.Enabled);
+				Assert.Equal(2, changes);
+			}
+		}
+
+		[Fact]
+		public void AutoCompleteFinishesTypedTextFromTheList()
+		{
+			DrawnComboBox comboBox = new DrawnComboBox();
+			comboBox.Items.AddRange(new object[] { "Apple", "Apricot", "Banana" });
+			comboBox.IsAutoComplete = true;
+			using (new Host(comboBox))
+			{
+				Assert.True(comboBox.Type('a'));
+				Assert.Equal("Apple", comboBox.Text);
+				Assert.Equal(1, comboBox.SelectionStart);
+				Assert.Equal(4, comboBox.SelectionLength);
+				comboBox.Type('p');
+				Assert.True(comboBox.Type('r'));
+				Assert.Equal("Apricot", comboBox.Text);
+				Assert.Equal(3, comboBox.SelectionStart);
+				Assert.False(comboBox.Type('z'));
+			}
+		}
+
+		[Fact]
+		public void SelectedValueIsTheTagOfAnExtendedItemOrTheBoundValue()
+		{
+			DataTable table = new DataTable();
+			table.Columns.Add("Id", typeof(int));
+			table.Columns.Add("Name", typeof(string));
+			table.Rows.Add(1, "Apple");
+			table.Rows.Add(2, "Pear");
+			ExtendedComboBox items = new ExtendedComboBox();
+			ExtendedComboBox bound = new ExtendedComboBox();
+			bound.Top = 30;
+			using (new Host(items, bound))
+			{
+				object red = "red";
+				ExtendedComboBoxItem first = new ExtendedComboBoxItem();
+				first.Text = "Red";
+				first.Tag = red;
+				ExtendedComboBoxItem second = new ExtendedComboBoxItem();
+				second.Text = "Blue";
+				second.Tag = "blue";
+				items.ExtendedComboBoxItems.Add(second);
+				items.ExtendedComboBoxItems.Add(first);
+				items.SelectedValue = red;
+				Assert.Same(first, items.SelectedItem);
+				Assert.Same(red, items.SelectedValue);
+
+				bound.DisplayMember = "Name";
+				bound.ValueMember = "Id";
+				bound.DataSource = table;
+				int textChanges = 0;
+				bound.TextChanged += delegate { textChanges++; };
+				bound.SelectedValue = 2;
+				Assert.Equal(2, bound.SelectedValue);
+				Assert.True(textChanges > 0);
+			}
+		}
+
+		[Fact]
+		public void ColorPickerListsTheNamedColoursAndSelectsAnyOfThem()
+		{
+			ColorPicker picker = new ColorPicker();
+			using (new Host(picker))
+			{
+				Assert.Equal(141, picker.Items.Count);
+				Assert.Equal(141, picker.ImageList.Images.Count);
+				Assert.Equal(Color.Transparent, picker.SelectedColor);
+
+				picker.SelectedColor = Color.Red;
+				Assert.Equal(Color.Red, picker.SelectedColor);
+				Assert.Equal("Red", picker.SelectedItem.ToString());
+				picker.SelectedColor = Color.FromArgb(1, 2, 3);
+				Assert.Equal(Color.Red, picker.SelectedColor);
+
+				picker.SelectedColor = Color.Transparent;
+				Assert.Equal(Color.Transparent, picker.SelectedColor);
 			}
 		}
 	}

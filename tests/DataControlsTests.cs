@@ -1,0 +1,154 @@
+using System;
+using System.Data;
+using System.Drawing;
+using System.Windows.Forms;
+using Xunit;
+
+namespace LanteRia.Components.WindowsUI.Tests
+{
+	public class DataControlsTests
+	{
+		private static Bitmap Solid(Color color, int size)
+		{
+			Bitmap bitmap = new Bitmap(size, size);
+			using (Graphics graphics = Graphics.FromImage(bitmap))
+			{
+				graphics.Clear(color);
+			}
+			return bitmap;
+		}
+
+		private static bool IsRed(Color color)
+		{
+			return color.R > 200 && color.G < 60 && color.B < 60;
+		}
+
+		[Theory]
+		[InlineData(HorizontalAlignment.Left)]
+		[InlineData(HorizontalAlignment.Center)]
+		[InlineData(HorizontalAlignment.Right)]
+		public void TheImageColumnDrawsItsImagesReadOnly(HorizontalAlignment alignment)
+		{
+			DataTable table = new DataTable("Items");
+			table.Columns.Add("Icon", typeof(int));
+			table.Rows.Add(1);
+			table.Rows.Add(5);
+			table.Rows.Add(DBNull.Value);
+			ImageList images = new ImageList();
+			images.ImageSize = new Size(16, 16);
+			images.Images.Add(Solid(Color.Red, 16));
+			images.Images.Add(Solid(Color.Blue, 16));
+			ExtendedDataGridTableStyle style = new ExtendedDataGridTableStyle();
+			style.MappingName = "Items";
+			ExtendedDataGridImageColumn column = new ExtendedDataGridImageColumn();
+			column.MappingName = "Icon";
+			column.Width = 60;
+			column.ImageList = images;
+			column.Alignment = alignment;
+			column.ReadOnly = false;
+			style.GridColumnStyles.Add(column);
+			DataGrid grid = new DataGrid();
+			grid.Size = new Size(200, 150);
+			grid.TableStyles.Add(style);
+			using (new Host(grid))
+			{
+				grid.DataSource = table;
+				Bitmap drawn = Host.Snapshot(grid);
+				Rectangle blue = grid.GetCellBounds(0, 0);
+				Rectangle pastTheList = grid.GetCellBounds(1, 0);
+				Rectangle none = grid.GetCellBounds(2, 0);
+				int x = alignment == HorizontalAlignment.Left ? 8 : alignment == HorizontalAlignment.Center ? 30 : 52;
+
+				Assert.True(column.ReadOnly);
+				Assert.Equal(SystemColors.Highlight, style.SelectionBackColor);
+				Assert.Equal(Color.Blue.ToArgb(), drawn.GetPixel(blue.X + x, blue.Y + 8).ToArgb());
+				Assert.True(IsRed(drawn.GetPixel(pastTheList.X + x, pastTheList.Y + 8)));
+				Assert.Equal(Color.White.ToArgb(), drawn.GetPixel(none.X + x, none.Y + 8).ToArgb());
+				Assert.Equal(Color.White.ToArgb(), drawn.GetPixel(blue.X + (x + 30) % 60, blue.Y + 8).ToArgb());
+			}
+		}
+
+		[Fact]
+		public void TheImageColumnScalesALargeImageIntoTheCell()
+		{
+			DataTable table = new DataTable("Items");
+			table.Columns.Add("Icon", typeof(int));
+			table.Rows.Add(0);
+			ImageList images = new ImageList();
+			images.ImageSize = new Size(64, 64);
+			images.Images.Add(Solid(Color.Red, 64));
+			ExtendedDataGridTableStyle style = new ExtendedDataGridTableStyle();
+			style.MappingName = "Items";
+			ExtendedDataGridImageColumn column = new ExtendedDataGridImageColumn();
+			column.MappingName = "Icon";
+			column.Width = 30;
+			column.ImageList = images;
+			style.GridColumnStyles.Add(column);
+			DataGrid grid = new DataGrid();
+			grid.Size = new Size(200, 150);
+			grid.TableStyles.Add(style);
+			using (new Host(grid))
+			{
+				grid.DataSource = table;
+				Bitmap drawn = Host.Snapshot(grid);
+				Rectangle cell = grid.GetCellBounds(0, 0);
+
+				// A square image in a wide cell fills the cell's height, keeping its shape.
+				Assert.True(cell.Height + 4 < cell.Width);
+				Assert.True(IsRed(drawn.GetPixel(cell.X + 2, cell.Y + 2)));
+				Assert.True(IsRed(drawn.GetPixel(cell.X + cell.Height - 3, cell.Bottom - 3)));
+				Assert.Equal(Color.White.ToArgb(), drawn.GetPixel(cell.X + cell.Height + 2, cell.Y + 2).ToArgb());
+			}
+		}
+
+		[Fact]
+		public void TheDateTimePickerShowsNoValueForDBNullAndKeepsItsFormat()
+		{
+			ExtendedDateTimePicker picker = new ExtendedDateTimePicker();
+			picker.ShowCheckBox = true;
+			picker.Format = DateTimePickerFormat.Custom;
+			picker.CustomFormat = "yyyy-MM-dd";
+			int changes = 0;
+			picker.CheckedChanged += delegate { changes++; };
+			using (new Host(picker))
+			{
+				picker.DBValue = DBNull.Value;
+				Assert.False(picker.Checked);
+				Assert.Equal(DBNull.Value, picker.DBValue);
+				Assert.Equal(" ", picker.Text);
+				Assert.Equal("yyyy-MM-dd", picker.CustomFormat);
+
+				picker.DBValue = new DateTime(2001, 2, 3);
+				Assert.True(picker.Checked);
+				Assert.Equal("2001-02-03", picker.Text);
+				Assert.Equal(new DateTime(2001, 2, 3), picker.DBValue);
+
+				picker.Checked = false;
+				Assert.Equal(" ", picker.Text);
+				picker.Value = new DateTime(2002, 3, 4);
+				picker.Checked = true;
+				Assert.Equal("2002-03-04", picker.Text);
+				Assert.Equal(4, changes);
+			}
+		}
+
+		[Fact]
+		public void ExtendedDataTableIsANamedTableToBindTo()
+		{
+			ExtendedDataTable table = new ExtendedDataTable("People");
+			table.Columns.Add("Name", typeof(string));
+			table.Rows.Add("Ann");
+			table.Rows.Add("Bob");
+			ListBox list = new ListBox();
+			list.DisplayMember = "Name";
+			using (new Host(list))
+			{
+				list.DataSource = table;
+				Assert.Equal("People", table.TableName);
+				Assert.Equal(2, list.Items.Count);
+				Assert.Equal("Bob", list.GetItemText(list.Items[1]));
+			}
+			table.Dispose();
+		}
+	}
+}
