@@ -42,6 +42,7 @@ namespace LanteRia.Components.WindowsUI {
    				// Writes base.Checked rather than the Checked property, so this setter does not
    				// call ResetFocus, and calls OnCheckedChanged only when the field does not follow
    				// the new state yet. A value that is not DBNull must be a DateTime for the cast.
+   				bool previous = base.Checked;
    				if (Convert.IsDBNull(value)) {
    					base.Checked = false;
    					}
@@ -51,7 +52,7 @@ namespace LanteRia.Components.WindowsUI {
    					}
    				// Where Checked changes without the window message that WndProc watches, as in
    				// Mono's Windows Forms, the field is made to follow the new state here.
-   				if (base.Checked == (base.Format == DateTimePickerFormat.Custom && base.CustomFormat == " "))
+   				if (base.Checked != previous && base.Checked == (base.Format == DateTimePickerFormat.Custom && base.CustomFormat == " "))
    					OnCheckedChanged(EventArgs.Empty);
 			}
 		}

@@ -133,6 +133,33 @@ namespace LanteRia.Components.WindowsUI.Tests
 		}
 
 		[Fact]
+		public void ABoundDateTimePickerFollowsTheRecordsOfANullableColumn()
+		{
+			DataTable table = new DataTable();
+			table.Columns.Add("Born", typeof(DateTime));
+			table.Rows.Add(new DateTime(1980, 1, 2));
+			table.Rows.Add(DBNull.Value);
+			ExtendedDateTimePicker picker = new ExtendedDateTimePicker();
+			picker.ShowCheckBox = true;
+			picker.Format = DateTimePickerFormat.Custom;
+			picker.CustomFormat = "yyyy-MM-dd";
+			using (Host host = new Host(picker))
+			{
+				picker.DataBindings.Add("DBValue", table, "Born");
+				CurrencyManager manager = (CurrencyManager)host.Form.BindingContext[table];
+
+				manager.Position = 1;
+				Assert.Equal(" ", picker.Text);
+				manager.Position = 0;
+				Assert.Equal("1980-01-02", picker.Text);
+				manager.Position = 1;
+				manager.Position = 0;
+				Assert.Equal("1980-01-02", picker.Text);
+				Assert.Equal(DBNull.Value, table.Rows[1]["Born"]);
+			}
+		}
+
+		[Fact]
 		public void ExtendedDataTableIsANamedTableToBindTo()
 		{
 			ExtendedDataTable table = new ExtendedDataTable("People");

@@ -226,8 +226,9 @@ namespace LanteRia.Components.WindowsUI.Tests
 					tabs.TabPages.Remove(first);
 					Assert.Equal(1, tabs.TabCount);
 
+					// The themed page draws the tab body, framed, where a plain page only fills.
 					Bitmap page = Host.Snapshot(second);
-					Assert.NotEqual(SystemColors.Control.ToArgb(), page.GetPixel(page.Width / 2, page.Height / 2).ToArgb());
+					Assert.NotEqual(page.GetPixel(page.Width / 2, page.Height / 2).ToArgb(), page.GetPixel(0, page.Height / 2).ToArgb());
 				}
 			}
 		}

@@ -436,7 +436,7 @@ int DrawThemeBackground(Theme *theme, void *hdc, int part, int state, const RECT
 		/* Group box: a frame. */
 		Frame(hdc, IsDisabledState(theme, part, state) ? borders[3] : 0xFFB0B0B0u, x, y, w, h);
 	} else if (strcmp(theme->className, "Tab") == 0) {
-		FillRect(hdc, 0xFFFCFCFEu, x, y, w, h);
+		FillRect(hdc, WINDOW_COLOR, x, y, w, h);
 		Frame(hdc, 0xFF919B9Cu, x, y, w, h);
 	} else {
 		/* Any other part: a filled rectangle with a border, plus an arrow on spin buttons. */
