@@ -124,7 +124,9 @@ namespace LanteRia.Components.WindowsUI.Example
 			// 
 			this.mainThemedTabControl.Dock = System.Windows.Forms.DockStyle.Fill;
 			this.mainThemedTabControl.ImageList = this.swatches;
+			this.mainThemedTabControl.Location = new System.Drawing.Point(0, 0);
 			this.mainThemedTabControl.Name = "mainThemedTabControl";
+			this.mainThemedTabControl.Size = new System.Drawing.Size(620, 360);
 			this.mainThemedTabControl.TabPages.Add(this.themedTabPage);
 			this.mainThemedTabControl.TabPages.Add(this.entryTabPage);
 			this.mainThemedTabControl.TabPages.Add(this.listsTabPage);
@@ -146,6 +148,8 @@ namespace LanteRia.Components.WindowsUI.Example
 			this.themedTabPage.Controls.Add(this.diagonalLine);
 			this.themedTabPage.ImageIndex = 0;
 			this.themedTabPage.Name = "themedTabPage";
+			this.themedTabPage.Location = new System.Drawing.Point(4, 22);
+			this.themedTabPage.Size = new System.Drawing.Size(612, 334);
 			this.themedTabPage.Text = "Themed";
 			// 
 			// okThemedButton
@@ -301,6 +305,8 @@ namespace LanteRia.Components.WindowsUI.Example
 			this.entryTabPage.Controls.Add(this.dataNavigator);
 			this.entryTabPage.ImageIndex = 1;
 			this.entryTabPage.Name = "entryTabPage";
+			this.entryTabPage.Location = new System.Drawing.Point(4, 22);
+			this.entryTabPage.Size = new System.Drawing.Size(612, 334);
 			this.entryTabPage.Text = "Entry";
 			// 
 			// amountLabel
@@ -408,6 +414,8 @@ namespace LanteRia.Components.WindowsUI.Example
 			this.listsTabPage.Controls.Add(this.peopleDataGrid);
 			this.listsTabPage.ImageIndex = 2;
 			this.listsTabPage.Name = "listsTabPage";
+			this.listsTabPage.Location = new System.Drawing.Point(4, 22);
+			this.listsTabPage.Size = new System.Drawing.Size(612, 334);
 			this.listsTabPage.Text = "Lists";
 			// 
 			// peopleListView
@@ -487,6 +495,8 @@ namespace LanteRia.Components.WindowsUI.Example
 			// 
 			this.repeaterTabPage.Controls.Add(this.dataRepeater);
 			this.repeaterTabPage.Name = "repeaterTabPage";
+			this.repeaterTabPage.Location = new System.Drawing.Point(4, 22);
+			this.repeaterTabPage.Size = new System.Drawing.Size(612, 334);
 			this.repeaterTabPage.Text = "Repeater";
 			// 
 			// dataRepeater
@@ -494,7 +504,7 @@ namespace LanteRia.Components.WindowsUI.Example
 			this.dataRepeater.Dock = System.Windows.Forms.DockStyle.Fill;
 			this.dataRepeater.Location = new System.Drawing.Point(0, 0);
 			this.dataRepeater.Name = "dataRepeater";
-			this.dataRepeater.Size = new System.Drawing.Size(612, 332);
+			this.dataRepeater.Size = new System.Drawing.Size(612, 334);
 			this.dataRepeater.TabIndex = 0;
 			// 
 			// designTabPage
@@ -502,6 +512,8 @@ namespace LanteRia.Components.WindowsUI.Example
 			this.designTabPage.Controls.Add(this.selectTemplateThemedButton);
 			this.designTabPage.Controls.Add(this.tableStylePropertyGrid);
 			this.designTabPage.Name = "designTabPage";
+			this.designTabPage.Location = new System.Drawing.Point(4, 22);
+			this.designTabPage.Size = new System.Drawing.Size(612, 334);
 			this.designTabPage.Text = "Design time";
 			// 
 			// selectTemplateThemedButton
