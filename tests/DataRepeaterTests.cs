@@ -111,6 +111,7 @@ namespace LanteRia.Components.WindowsUI.Tests
 				Assert.Equal(2, Row(repeater, 1).KindBox.SelectedValue);
 				Assert.Equal(new DateTime(1990, 3, 4), Row(repeater, 1).BornPicker.Value);
 				Assert.True(Row(repeater, 3).Flag("isNew"));
+				Assert.False(Row(repeater, 1).Flag("isEditing"));
 				Assert.IsNotType<PersonRow>(repeater.Controls[4]);
 				Assert.Equal(repeater.Width - 19, Row(repeater, 0).Width);
 				Assert.Equal(new Point(0, 192), Row(repeater, 2).Location);
@@ -143,6 +144,12 @@ namespace LanteRia.Components.WindowsUI.Tests
 				Assert.False(row.Flag("isEditing"));
 				Assert.False(row.ActiveBox.Checked);
 				Assert.Equal(false, table.Rows[1]["Active"]);
+
+				row.KindBox.Focus();
+				row.KindBox.SelectedValue = 1;
+				Assert.True(row.Flag("isEditing"));
+				row.Press(Keys.Escape);
+				Assert.Equal(2, row.KindBox.SelectedValue);
 			}
 		}
 

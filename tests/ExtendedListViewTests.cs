@@ -131,7 +131,7 @@ namespace LanteRia.Components.WindowsUI.Tests
 			{
 				listView.DataSource = new BindingList<Fruit>(new[] { new Fruit(7, "Kiwi", 0), new Fruit(8, "Lime", 1) });
 
-				Assert.Equal(1, listView.Columns.Count);
+				Assert.Single(listView.Columns);
 				Assert.Equal("Name", listView.Columns[0].MappingName);
 				Assert.Equal("Kiwi,0;Lime,1;", Rows(listView));
 				listView.Items[1].Selected = true;
