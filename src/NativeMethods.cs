@@ -62,7 +62,6 @@ namespace LanteRia.Components.WindowsUI
 		public const int DT_NOCLIP = 0x0100;
 		public const int DT_CALCRECT = 0x0400;
 		public const int DT_RTLREADING = 0x20000;
-		public const int DT_HIDEPREFIX = 0x100000;
 
 		public const int EM_SETREADONLY = 0x00CF;
 		public const int EM_SHOWBALLOONTIP = 0x1503;

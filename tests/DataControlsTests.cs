@@ -23,36 +23,49 @@ namespace LanteRia.Components.WindowsUI.Tests
 			return color.R > 200 && color.G < 60 && color.B < 60;
 		}
 
+		/// <summary>
+		/// A grid whose extended table style shows the Icon column of the table's rows through an
+		/// image column; the table is in its Tag, to bind once the grid is shown.
+		/// </summary>
+		private static DataGrid ImageGrid(ImageList images, int width, out ExtendedDataGridImageColumn column, params object[] icons)
+		{
+			DataTable table = new DataTable("Items");
+			table.Columns.Add("Icon", typeof(int));
+			foreach (object icon in icons)
+			{
+				table.Rows.Add(icon);
+			}
+			ExtendedDataGridTableStyle style = new ExtendedDataGridTableStyle();
+			style.MappingName = "Items";
+			column = new ExtendedDataGridImageColumn();
+			column.MappingName = "Icon";
+			column.Width = width;
+			column.ImageList = images;
+			style.GridColumnStyles.Add(column);
+			DataGrid grid = new DataGrid();
+			grid.Size = new Size(200, 150);
+			grid.TableStyles.Add(style);
+			grid.Tag = table;
+			return grid;
+		}
+
 		[Theory]
 		[InlineData(HorizontalAlignment.Left)]
 		[InlineData(HorizontalAlignment.Center)]
 		[InlineData(HorizontalAlignment.Right)]
 		public void TheImageColumnDrawsItsImagesReadOnly(HorizontalAlignment alignment)
 		{
-			DataTable table = new DataTable("Items");
-			table.Columns.Add("Icon", typeof(int));
-			table.Rows.Add(1);
-			table.Rows.Add(5);
-			table.Rows.Add(DBNull.Value);
 			ImageList images = new ImageList();
 			images.ImageSize = new Size(16, 16);
 			images.Images.Add(Solid(Color.Red, 16));
 			images.Images.Add(Solid(Color.Blue, 16));
-			ExtendedDataGridTableStyle style = new ExtendedDataGridTableStyle();
-			style.MappingName = "Items";
-			ExtendedDataGridImageColumn column = new ExtendedDataGridImageColumn();
-			column.MappingName = "Icon";
-			column.Width = 60;
-			column.ImageList = images;
+			ExtendedDataGridImageColumn column;
+			DataGrid grid = ImageGrid(images, 60, out column, 1, 5, DBNull.Value);
 			column.Alignment = alignment;
 			column.ReadOnly = false;
-			style.GridColumnStyles.Add(column);
-			DataGrid grid = new DataGrid();
-			grid.Size = new Size(200, 150);
-			grid.TableStyles.Add(style);
 			using (new Host(grid))
 			{
-				grid.DataSource = table;
+				grid.DataSource = grid.Tag;
 				Bitmap drawn = Host.Snapshot(grid);
 				Rectangle blue = grid.GetCellBounds(0, 0);
 				Rectangle pastTheList = grid.GetCellBounds(1, 0);
@@ -60,7 +73,7 @@ namespace LanteRia.Components.WindowsUI.Tests
 				int x = alignment == HorizontalAlignment.Left ? 8 : alignment == HorizontalAlignment.Center ? 30 : 52;
 
 				Assert.True(column.ReadOnly);
-				Assert.Equal(SystemColors.Highlight, style.SelectionBackColor);
+				Assert.Equal(SystemColors.Highlight, column.DataGridTableStyle.SelectionBackColor);
 				Assert.Equal(Color.Blue.ToArgb(), drawn.GetPixel(blue.X + x, blue.Y + 8).ToArgb());
 				Assert.True(IsRed(drawn.GetPixel(pastTheList.X + x, pastTheList.Y + 8)));
 				Assert.Equal(Color.White.ToArgb(), drawn.GetPixel(none.X + x, none.Y + 8).ToArgb());
@@ -71,25 +84,14 @@ namespace LanteRia.Components.WindowsUI.Tests
 		[Fact]
 		public void TheImageColumnScalesALargeImageIntoTheCell()
 		{
-			DataTable table = new DataTable("Items");
-			table.Columns.Add("Icon", typeof(int));
-			table.Rows.Add(0);
 			ImageList images = new ImageList();
 			images.ImageSize = new Size(64, 64);
 			images.Images.Add(Solid(Color.Red, 64));
-			ExtendedDataGridTableStyle style = new ExtendedDataGridTableStyle();
-			style.MappingName = "Items";
-			ExtendedDataGridImageColumn column = new ExtendedDataGridImageColumn();
-			column.MappingName = "Icon";
-			column.Width = 30;
-			column.ImageList = images;
-			style.GridColumnStyles.Add(column);
-			DataGrid grid = new DataGrid();
-			grid.Size = new Size(200, 150);
-			grid.TableStyles.Add(style);
+			ExtendedDataGridImageColumn column;
+			DataGrid grid = ImageGrid(images, 30, out column, 0);
 			using (new Host(grid))
 			{
-				grid.DataSource = table;
+				grid.DataSource = grid.Tag;
 				Bitmap drawn = Host.Snapshot(grid);
 				Rectangle cell = grid.GetCellBounds(0, 0);
 
