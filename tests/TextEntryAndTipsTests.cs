@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.Drawing;
 using System.Reflection;
 using System.Runtime.InteropServices;
@@ -22,6 +23,27 @@ namespace LanteRia.Components.WindowsUI.Tests
 			{
 				Message message = new Message();
 				return this.ProcessCmdKey(ref message, Keys.Control | Keys.V);
+			}
+
+			/// <summary>
+			/// Hands the up-down a mouse event at the height given, as .NET's button strip hands
+			/// on its own; Mono's strip keeps them.
+			/// </summary>
+			public void Mouse(MouseButtons button, int y, bool up)
+			{
+				MouseEventArgs e = new MouseEventArgs(button, 1, 5, y, 0);
+				if (up)
+				{
+					this.OnMouseUp(e);
+				}
+				else if (button == MouseButtons.None)
+				{
+					this.OnMouseMove(e);
+				}
+				else
+				{
+					this.OnMouseDown(e);
+				}
 			}
 		}
 
@@ -57,6 +79,51 @@ namespace LanteRia.Components.WindowsUI.Tests
 					Assert.Equal(5m, upDown.Value);
 					upDown.Controls[1].Focus();
 					upDown.Focus();
+				}
+			}
+		}
+
+		/// <summary>
+		/// Raises the Paint event of the up-down's button strip, as .NET's strip does after drawing
+		/// its buttons; Mono's strip raises none.
+		/// </summary>
+		private static Color[] PaintSpinButtons(ThemedNumericUpDown upDown)
+		{
+			Control buttons = upDown.Controls[0];
+			object key = typeof(Control).GetField("PaintEvent", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+			EventHandlerList events = (EventHandlerList)typeof(Component).GetProperty("Events", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(buttons, null);
+			Bitmap bitmap = new Bitmap(buttons.Width, buttons.Height);
+			using (Graphics graphics = Graphics.FromImage(bitmap))
+			{
+				((PaintEventHandler)events[key])(buttons, new PaintEventArgs(graphics, buttons.ClientRectangle));
+			}
+			return new Color[] { bitmap.GetPixel(2, 3), bitmap.GetPixel(2, 12) };
+		}
+
+		[Fact]
+		public void ThemedNumericUpDownSpinButtonsFollowHoverAndPress()
+		{
+			using (new ThemeSetting(true))
+			{
+				TypedUpDown upDown = new TypedUpDown();
+				using (new Host(upDown))
+				{
+					Color[] normal = PaintSpinButtons(upDown);
+					Assert.Equal(normal[0], normal[1]);
+
+					upDown.Mouse(MouseButtons.None, 3, false);
+					Color[] hovered = PaintSpinButtons(upDown);
+					Assert.NotEqual(normal[0], hovered[0]);
+					Assert.Equal(normal[1], hovered[1]);
+
+					Cursor.Position = upDown.Controls[0].PointToScreen(new Point(2, 12));
+					upDown.Mouse(MouseButtons.Left, 12, false);
+					Color[] pressed = PaintSpinButtons(upDown);
+					Assert.NotEqual(normal[1], pressed[1]);
+					Assert.NotEqual(hovered[0], pressed[1]);
+
+					upDown.Mouse(MouseButtons.Left, 12, true);
+					Assert.Equal(hovered, PaintSpinButtons(upDown));
 				}
 			}
 		}
