@@ -339,11 +339,13 @@ namespace LanteRia.Components.WindowsUI
 			int iStateID = 0;
 			RECT r = new RECT(rect.Left, rect.Top, rect.Right, rect.Bottom);
 			RECT clipRect = r;
+			// A disabled box draws the disabled state of its CheckState, whatever the mouse did.
+			CheckBoxState state = this.Enabled ? this.checkBoxState : CheckBoxState.Disabled;
 
 			switch(this.CheckState) 
 			{
 				case (CheckState.Checked) :
-					switch(this.checkBoxState) 
+					switch(state) 
 					{
 						case (CheckBoxState.Normal) :
 							iStateID = NativeMethods.CBS_CHECKEDNORMAL;
@@ -365,7 +367,7 @@ namespace LanteRia.Components.WindowsUI
 					break;
 
 				case (CheckState.Unchecked) :
-					switch(this.checkBoxState) 
+					switch(state) 
 					{
 						case (CheckBoxState.Normal) :
 							iStateID = NativeMethods.CBS_UNCHECKEDNORMAL;
@@ -387,7 +389,7 @@ namespace LanteRia.Components.WindowsUI
 					break;
 
 				case (CheckState.Indeterminate) :
-					switch(this.checkBoxState) 
+					switch(state) 
 					{
 						case (CheckBoxState.Normal) :
 							iStateID = NativeMethods.CBS_MIXEDNORMAL;

@@ -119,8 +119,8 @@ namespace LanteRia.Components.WindowsUI
 			Rectangle backgroundRect = new Rectangle(0, this.Font.Height / 2, this.Width, this.Height);
 			RectangleF visibleClipBounds = e.Graphics.VisibleClipBounds;
 			// The clip bounds, rounded up to whole pixels, become the clip rectangle for the theme
-			// draw.
-			Rectangle paintRect = new Rectangle((int) Math.Ceiling(visibleClipBounds.X), (int) Math.Ceiling(visibleClipBounds.Y), (int) Math.Ceiling(visibleClipBounds.Width), (int) Math.Ceiling(visibleClipBounds.Height));
+			// draw, which reads it as left, top, right, bottom.
+			Rectangle paintRect = new Rectangle((int) Math.Ceiling(visibleClipBounds.X), (int) Math.Ceiling(visibleClipBounds.Y), (int) Math.Ceiling(visibleClipBounds.Right), (int) Math.Ceiling(visibleClipBounds.Bottom));
 			// State id 1 when enabled, 2 when disabled.
 			int iStateID = (this.Enabled ? 1 : 2);
 			IntPtr hdc = e.Graphics.GetHdc();

@@ -147,6 +147,10 @@ namespace LanteRia.Components.WindowsUI
 					RECT rText = r;
 					IntPtr hdc = e.Graphics.GetHdc();
 					HandleRef hdcHandleRef = new HandleRef(e.Graphics, hdc);
+					// ToHfont creates a new GDI font, deleted after the old font is selected back.
+					// It is selected before measuring, so that measure and draw use the same font.
+					HandleRef hFontHandleRef = new HandleRef(this.Font, this.Font.ToHfont());
+					IntPtr hFontDefault = NativeMethods.SelectObject(hdcHandleRef, hFontHandleRef);
 					NativeMethods.DrawText(hdcHandleRef, this.Text, this.Text.Length, ref rText, uFormat | FLAG_CALCULATERECT);
 
 					// Align vertically.
@@ -189,10 +193,6 @@ namespace LanteRia.Components.WindowsUI
 					}
 
 					NativeMethods.SetBkMode(hdcHandleRef, 0 /* TRANSPARENT */);
-
-					// ToHfont creates a new GDI font, deleted after the old font is selected back.
-					HandleRef hFontHandleRef = new HandleRef(this.Font, this.Font.ToHfont());
-					IntPtr hFontDefault = NativeMethods.SelectObject(hdcHandleRef, hFontHandleRef);
 
 					COLORREF color = new COLORREF();
 					color.r = this.ForeColor.R;

@@ -85,8 +85,8 @@ namespace LanteRia.Components.WindowsUI
 				}
 
 				// The display rectangle is the area that is drawn; the visible clip bounds are
-				// passed as the clip.
-				Rectangle panelRect = this.DisplayRectangle;
+				// passed as the clip. Both go as left, top, right, bottom.
+				Rectangle panelRect = new Rectangle(this.DisplayRectangle.Left, this.DisplayRectangle.Top, this.DisplayRectangle.Right, this.DisplayRectangle.Bottom);
 				Rectangle visibleRect = new Rectangle((int)e.Graphics.VisibleClipBounds.Left,(int)e.Graphics.VisibleClipBounds.Top,(int)e.Graphics.VisibleClipBounds.Right,(int)e.Graphics.VisibleClipBounds.Bottom);
 				HandleRef tThemeRef = new HandleRef(this, hTheme);
 

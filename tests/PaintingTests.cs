@@ -15,6 +15,20 @@ namespace LanteRia.Components.WindowsUI.Tests
 			}
 		}
 
+		private class ClippedGroupBox : ThemedGroupBox
+		{
+			public Bitmap PaintClipped(Rectangle clip)
+			{
+				Bitmap bitmap = new Bitmap(this.Width, this.Height);
+				using (Graphics graphics = Graphics.FromImage(bitmap))
+				{
+					graphics.SetClip(clip);
+					this.OnPaint(new PaintEventArgs(graphics, clip));
+				}
+				return bitmap;
+			}
+		}
+
 		private static bool IsColor(Color actual, Color expected)
 		{
 			return Math.Abs(actual.R - expected.R) < 40 && Math.Abs(actual.G - expected.G) < 40 && Math.Abs(actual.B - expected.B) < 40;
@@ -53,6 +67,25 @@ namespace LanteRia.Components.WindowsUI.Tests
 				Assert.Equal(isLeft, Host.Dark(bitmap, left) > 0);
 				Assert.Equal(!isLeft, Host.Dark(bitmap, right) > 0);
 				Assert.Equal(0, Host.Dark(bitmap, top));
+			}
+		}
+
+		[Fact]
+		public void ThemedLabelCentresTextMeasuredInItsOwnFont()
+		{
+			ThemedLabel label = new ThemedLabel();
+			label.Text = "Middle";
+			label.Font = new Font(FontFamily.GenericSansSerif, 24f);
+			label.TextAlign = ContentAlignment.MiddleLeft;
+			label.Size = new Size(200, 100);
+			using (new Host(label))
+			{
+				Bitmap bitmap = Host.Snapshot(label);
+				int top = 0, bottom = label.Height - 1;
+				while (Host.Dark(bitmap, new Rectangle(0, top, 200, 1)) == 0) top++;
+				while (Host.Dark(bitmap, new Rectangle(0, bottom, 200, 1)) == 0) bottom--;
+				// The ink lies evenly about the middle row, 50.
+				Assert.InRange(top + bottom, 96, 104);
 			}
 		}
 
@@ -97,6 +130,29 @@ namespace LanteRia.Components.WindowsUI.Tests
 					Assert.True(Host.Dark(some, glyph) > Host.Dark(off, glyph));
 					Assert.True(Host.Dark(off, caption) > 0);
 					Assert.Equal(Host.Dark(off, caption), Host.Dark(on, caption));
+				}
+			}
+		}
+
+		[Theory]
+		[InlineData(CheckState.Unchecked)]
+		[InlineData(CheckState.Checked)]
+		[InlineData(CheckState.Indeterminate)]
+		public void DisabledThemedCheckBoxDrawsTheDisabledGlyph(CheckState state)
+		{
+			using (new ThemeSetting(true))
+			{
+				ThemedCheckBox enabled = new ThemedCheckBox();
+				ThemedCheckBox disabled = new ThemedCheckBox();
+				enabled.ThreeState = disabled.ThreeState = true;
+				enabled.CheckState = disabled.CheckState = state;
+				disabled.Enabled = false;
+				disabled.Top = 30;
+				using (new Host(enabled, disabled))
+				{
+					Bitmap on = Host.Snapshot(enabled);
+					Bitmap off = Host.Snapshot(disabled);
+					Assert.NotEqual(on.GetPixel(0, on.Height / 2).ToArgb(), off.GetPixel(0, off.Height / 2).ToArgb());
 				}
 			}
 		}
@@ -167,6 +223,21 @@ namespace LanteRia.Components.WindowsUI.Tests
 		}
 
 		[Fact]
+		public void ThemedGroupBoxRepaintsItsFrameInsideAPartialClip()
+		{
+			using (new ThemeSetting(true))
+			{
+				ClippedGroupBox group = new ClippedGroupBox();
+				group.Size = new Size(200, 80);
+				using (new Host(group))
+				{
+					Bitmap bitmap = group.PaintClipped(new Rectangle(50, 50, 100, 30));
+					Assert.Equal(100, Host.Count(bitmap, new Rectangle(50, 79, 100, 1), delegate(Color c) { return c.A != 0; }));
+				}
+			}
+		}
+
+		[Fact]
 		public void ThemedLinkLabelDrawsInTheLinkOrVisitedColour()
 		{
 			ThemedLinkLabel link = new ThemedLinkLabel();
@@ -217,6 +288,7 @@ namespace LanteRia.Components.WindowsUI.Tests
 				first.ImageIndex = 0;
 				ThemedTabPage second = new ThemedTabPage();
 				second.Text = "Second";
+				second.Padding = new Padding(8);
 				tabs.TabPages.Add(first);
 				tabs.TabPages.Add(second);
 				using (new Host(tabs))
@@ -229,6 +301,11 @@ namespace LanteRia.Components.WindowsUI.Tests
 					// The themed page draws the tab body, framed, where a plain page only fills.
 					Bitmap page = Host.Snapshot(second);
 					Assert.NotEqual(page.GetPixel(page.Width / 2, page.Height / 2).ToArgb(), page.GetPixel(0, page.Height / 2).ToArgb());
+					// The frame goes round the display rectangle, inside the padding.
+					Rectangle body = second.DisplayRectangle;
+					int frame = page.GetPixel(body.Left, body.Top + body.Height / 2).ToArgb();
+					Assert.Equal(frame, page.GetPixel(body.Right - 1, body.Top + body.Height / 2).ToArgb());
+					Assert.Equal(frame, page.GetPixel(body.Left + body.Width / 2, body.Bottom - 1).ToArgb());
 				}
 			}
 		}
@@ -236,6 +313,14 @@ namespace LanteRia.Components.WindowsUI.Tests
 		[Fact]
 		public void TextRendererDrawsTextInTheBoundsAndFormat()
 		{
+			// A red label paints first: the HDC of a new Graphics still starts with black text.
+			ThemedLabel red = new ThemedLabel();
+			red.Text = "Red";
+			red.ForeColor = Color.Red;
+			using (new Host(red))
+			{
+				Host.Snapshot(red).Dispose();
+			}
 			Bitmap bitmap = new Bitmap(200, 20);
 			using (Graphics graphics = Graphics.FromImage(bitmap))
 			{

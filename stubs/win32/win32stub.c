@@ -48,6 +48,8 @@ int GdipCloneImage(void *image, void **clone);
 int GdipDisposeImage(void *image);
 int GdipGetDC(void *g, void **hdc);
 int GdipReleaseDC(void *g, void *hdc);
+int GdipGetTextContrast(void *g, unsigned int *contrast);
+int GdipSetTextContrast(void *g, unsigned int contrast);
 
 #define TRUE 1
 #define FALSE 0
@@ -108,14 +110,25 @@ typedef struct { void *hdc; void *font; uint32_t color; int bkMode; } DcState;
 static DcState dcs[64];
 static int nextDc;
 
+/* libgdiplus draws no differently for a graphics' text contrast, and a new graphics has 4: the
+ * stand-in marks each graphics whose HDC it has met with another value, so that a new graphics
+ * given a freed one's address is not taken for it. */
+#define MET_CONTRAST 5
+
 static DcState *Dc(void *hdc)
 {
-	int i;
-	for (i = 0; i < 64; i++)
-		if (dcs[i].hdc == hdc)
-			return &dcs[i];
-	/* A new HDC starts with the default font, black text and an opaque background. */
-	i = nextDc++ % 64;
+	unsigned int contrast = 0;
+	int i, unlocked = Unlock(hdc);
+	GdipGetTextContrast(hdc, &contrast);
+	GdipSetTextContrast(hdc, MET_CONTRAST);
+	Relock(hdc, unlocked);
+	for (i = 0; i < 64 && dcs[i].hdc != hdc; i++)
+		;
+	if (i < 64 && contrast == MET_CONTRAST)
+		return &dcs[i];
+	/* Every new graphics' HDC starts with the default font, black text and an opaque background. */
+	if (i == 64)
+		i = nextDc++ % 64;
 	dcs[i].hdc = hdc;
 	dcs[i].font = NULL;
 	dcs[i].color = 0;
