@@ -411,8 +411,9 @@ namespace LanteRia.Components.WindowsUI
 				CurrencyManager cm = (CurrencyManager)sender;
 
 				// Guard on the child count: for example, Position 2 needs at least three children,
-				// with rows being the first children in list order.
-				if (this.Controls.Count > cm.Position)
+				// with rows being the first children in list order. An emptied list has Position -1
+				// and no row to bind.
+				if (cm.Position >= 0 && this.Controls.Count > cm.Position)
 				{
 					DataRepeaterRow drt = 
 						(DataRepeaterRow)this.Controls[cm.Position];

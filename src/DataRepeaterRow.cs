@@ -257,12 +257,13 @@ namespace LanteRia.Components.WindowsUI
 
 				// EndCurrentEdit may reject the values. In that case the error is shown, the row
 				// keeps its edit state and sets its error flag, and focus returns to the row so
-				// the user can correct it.
+				// the user can correct it; a later commit that succeeds clears the flag.
 				try
 				{
 					dataManager.EndCurrentEdit();
 					isEditing = false;
 					isNew = false;
+					isError = false;
 				}
 				catch (Exception ex)
 				{
@@ -506,6 +507,20 @@ namespace LanteRia.Components.WindowsUI
 
 		protected override void OnEnter(EventArgs e)
 		{
+			// Mono raises Enter before the focus arrives, so there the row looks again once it has.
+			if (!this.ContainsFocus && this.IsHandleCreated)
+				this.BeginInvoke(new MethodInvoker(this.MakeItemCurrent));
+			else
+				this.MakeItemCurrent();
+
+			base.OnEnter (e);
+		}
+
+		/// <summary>
+		/// Makes this row's item the current one while the focus is inside the row.
+		/// </summary>
+		private void MakeItemCurrent()
+		{
 			if (this.Parent != null 
 				&& this.Parent is DataRepeater
 				&& this.ContainsFocus)
@@ -521,8 +536,6 @@ namespace LanteRia.Components.WindowsUI
 				}
 				dataRepeater.InvalidateEditStatus();
 			}
-
-			base.OnEnter (e);
 		}
 
 		protected override void OnLeave(EventArgs e)

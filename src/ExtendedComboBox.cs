@@ -168,6 +168,10 @@ namespace LanteRia.Components.WindowsUI
                     // gets the window that handles the actual edit control within the combobox
                     HandleRef HwndCombo = GetEditHandle();
 
+                    // without an edit window to read, the text that the box holds is its contents
+                    if (HwndCombo.Handle == IntPtr.Zero)
+                        return base.Text;
+
                     // create a .Net StringBuilder to receive the text from the combobox
                     StringBuilder acText = new StringBuilder(256);
                     NativeMethods.GetWindowText(HwndCombo, acText, 256);

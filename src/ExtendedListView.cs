@@ -508,8 +508,11 @@ namespace LanteRia.Components.WindowsUI
 				cm.MetaDataChanged -= new System.EventHandler(this.cm_MetaDataChanged);	
 				cm.MetaDataChanged += new System.EventHandler(this.cm_MetaDataChanged);	
 
-				// An empty list skips the whole refresh, including Items.Clear.
-				if (cm.Count > 0)
+				// An empty list only clears the rows, so that EmptyText shows; the rest of the
+				// refresh is skipped.
+				if (cm.Count == 0)
+					this.Items.Clear();
+				else
 				{
 					this.BeginUpdate();
 					this.Items.Clear();

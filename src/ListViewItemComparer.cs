@@ -103,9 +103,9 @@ namespace LanteRia.Components.WindowsUI
 				if (item1 is IComparable && item2 is IComparable)
 					return Comparer.Default.Compare(item1, item2);
 
-				// Otherwise the text comes from the bound list entry at each row's Index.
-				string colText1 = DataBindingHelpers.GetItemText(cm.List[lvix.Index], column.MappingName, cm);
-				string colText2 = DataBindingHelpers.GetItemText(cm.List[lviy.Index], column.MappingName, cm);
+				// Otherwise the text comes from each row's own item, its Tag.
+				string colText1 = DataBindingHelpers.GetItemText(lvix.Tag, column.MappingName, cm);
+				string colText2 = DataBindingHelpers.GetItemText(lviy.Tag, column.MappingName, cm);
 
 				return string.Compare(colText1, colText2);
 			}

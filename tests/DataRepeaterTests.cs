@@ -56,7 +56,7 @@ namespace LanteRia.Components.WindowsUI.Tests
 
 	public class DataRepeaterTests
 	{
-		public class Task
+		public class Task : IEditableObject
 		{
 			private int index;
 			private string name;
@@ -64,6 +64,17 @@ namespace LanteRia.Components.WindowsUI.Tests
 			public Task() {}
 			public int Index { get { return this.index; } set { this.index = value; } }
 			public string Name { get { return this.name; } set { this.name = value; } }
+			public void BeginEdit() {}
+			public void CancelEdit() {}
+
+			// A task needs a name.
+			public void EndEdit()
+			{
+				if (this.name == "")
+				{
+					throw new ArgumentException("A task needs a name.");
+				}
+			}
 		}
 
 		private static DataTable People()
@@ -96,6 +107,28 @@ namespace LanteRia.Components.WindowsUI.Tests
 		private static PersonRow Row(DataRepeater repeater, int index)
 		{
 			return (PersonRow)repeater.Controls[index];
+		}
+
+		/// <summary>
+		/// Closes the message box that a rejected commit shows, as its user would.
+		/// </summary>
+		private static void CloseTheMessageSoon()
+		{
+			Timer closer = new Timer();
+			closer.Interval = 200;
+			closer.Tick += delegate
+			{
+				closer.Stop();
+				foreach (Form form in Application.OpenForms)
+				{
+					if (form.Modal)
+					{
+						form.Close();
+						break;
+					}
+				}
+			};
+			closer.Start();
 		}
 
 		[Fact]
@@ -163,26 +196,69 @@ namespace LanteRia.Components.WindowsUI.Tests
 				PersonRow row = Row(repeater, 3);
 				row.NameBox.Focus();
 				row.NameBox.Text = "Ann";
-				Timer closer = new Timer();
-				closer.Interval = 200;
-				closer.Tick += delegate
-				{
-					closer.Stop();
-					foreach (Form form in Application.OpenForms)
-					{
-						if (form.Modal)
-						{
-							form.Close();
-							break;
-						}
-					}
-				};
-				closer.Start();
+				CloseTheMessageSoon();
 
 				Row(repeater, 0).NameBox.Focus();
 
 				Assert.True(row.Flag("isError"));
 				Assert.True(row.Flag("isEditing"));
+			}
+		}
+
+		[Fact]
+		public void ACorrectedCommitTakesTheRowOutOfError()
+		{
+			List<Task> tasks = new List<Task>(new[] { new Task(0, "Plan"), new Task(1, "Build") });
+			DataRepeater repeater;
+			using (Host host = Shown(new BindingList<Task>(tasks), out repeater))
+			{
+				PersonRow row = Row(repeater, 1);
+				row.NameBox.Focus();
+				Application.DoEvents();
+				row.NameBox.Text = "";
+				CloseTheMessageSoon();
+				Row(repeater, 0).NameBox.Focus();
+				Assert.True(row.Flag("isError"));
+
+				row.NameBox.Focus();
+				Application.DoEvents();
+				row.NameBox.Text = "Test";
+				Row(repeater, 0).NameBox.Focus();
+				Assert.False(row.Flag("isError"));
+				Assert.Equal("Test", tasks[1].Name);
+			}
+		}
+
+		[Fact]
+		public void EmptyingTheListLeavesTheControlsThatShareItInStep()
+		{
+			DataTable table = People();
+			DataRepeater repeater;
+			using (Host host = Shown(table, out repeater))
+			{
+				ExtendedListView listView = new ExtendedListView();
+				listView.AutoGenerateColumns = true;
+				host.Form.Controls.Add(listView);
+				listView.DataSource = table;
+				Assert.Equal(3, listView.Items.Count);
+				foreach (DataRow row in table.Select())
+				{
+					row.Delete();
+				}
+				Assert.Empty(listView.Items);
+			}
+		}
+
+		[Fact]
+		public void FocusEnteringARowMakesItsItemCurrent()
+		{
+			DataTable table = People();
+			DataRepeater repeater;
+			using (Host host = Shown(table, out repeater))
+			{
+				Row(repeater, 2).NameBox.Focus();
+				Application.DoEvents();
+				Assert.Equal(2, host.Form.BindingContext[table].Position);
 			}
 		}
 

@@ -152,6 +152,26 @@ namespace LanteRia.Components.WindowsUI.Tests
 		}
 
 		[Fact]
+		public void BoundAutoCompleteReadsTheTextThatTheBoxHolds()
+		{
+			DataTable table = new DataTable();
+			table.Columns.Add("Name", typeof(string));
+			table.Rows.Add("Ann");
+			table.Rows.Add("Bob");
+			DrawnComboBox comboBox = new DrawnComboBox();
+			comboBox.IsAutoComplete = true;
+			comboBox.DisplayMember = "Name";
+			using (new Host(comboBox))
+			{
+				comboBox.DataSource = table;
+				comboBox.Type('B');
+				Assert.True(comboBox.Type('o'));
+				Assert.Equal("Bob", comboBox.Text);
+				Assert.Equal(2, comboBox.SelectionStart);
+			}
+		}
+
+		[Fact]
 		public void SelectedValueIsTheTagOfAnExtendedItemOrTheBoundValue()
 		{
 			DataTable table = new DataTable();

@@ -176,7 +176,7 @@ namespace LanteRia.Components.WindowsUI.Tests
 		}
 
 		[Fact]
-		public void EmptyTextShowsOnlyWhileThereAreNoRowsAndColumnsCanFitTheirContents()
+		public void EmptyTextShowsOnlyWhileThereAreNoRowsEvenOnceEveryRowIsDeletedAndColumnsCanFitTheirContents()
 		{
 			ClickableListView listView = WithColumns();
 			listView.EmptyText = "Nothing here";
@@ -193,6 +193,14 @@ namespace LanteRia.Components.WindowsUI.Tests
 				listView.Columns[0].Width = 5;
 				listView.AutoSizeColumns = true;
 				Assert.True(listView.Columns[0].Width > 5);
+
+				foreach (DataRow row in ((DataTable)listView.DataSource).Select())
+				{
+					row.Delete();
+				}
+				listView.Refresh();
+				Assert.Empty(listView.Items);
+				Assert.True(label.Visible);
 			}
 		}
 	}

@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Data;
 using System.Windows.Forms;
 using Xunit;
 
@@ -72,6 +74,34 @@ namespace LanteRia.Components.WindowsUI.Tests
 			listView.ListViewItemSorter = new ListViewItemComparer(column, SortOrder.Ascending);
 
 			Assert.Equal(new[] { "9", "10", "100" }, Texts(listView));
+			}
+		}
+
+		[Fact]
+		public void BoundValuesWithoutAnOrderCompareByTheTextOfTheirOwnItem()
+		{
+			DataTable table = new DataTable();
+			table.Columns.Add("Name", typeof(string));
+			table.Columns.Add("Born", typeof(DateTime));
+			table.Rows.Add("Ann", new DateTime(1980, 1, 2));
+			table.Rows.Add("Bob", DBNull.Value);
+			table.Rows.Add("Cid", new DateTime(2000, 5, 6));
+			table.Rows.Add("Dora", new DateTime(1975, 9, 30));
+			ExtendedListView listView = new ExtendedListView();
+			using (new Host(listView))
+			{
+				ExtendedColumnHeader column = new ExtendedColumnHeader();
+				column.MappingName = "Born";
+				listView.Columns.Add(new ExtendedColumnHeader());
+				listView.Columns[0].MappingName = "Name";
+				listView.Columns.Add(column);
+				listView.DataSource = table;
+
+				// DBNull has no order, so it meets a date by text, where empty text comes first.
+				listView.ListViewItemSorter = new ListViewItemComparer(column, SortOrder.Ascending);
+				Assert.Equal(new[] { "Bob", "Dora", "Ann", "Cid" }, Texts(listView));
+				listView.ListViewItemSorter = new ListViewItemComparer(column, SortOrder.Descending);
+				Assert.Equal(new[] { "Cid", "Ann", "Dora", "Bob" }, Texts(listView));
 			}
 		}
 	}
