@@ -25,22 +25,37 @@ namespace LanteRia.Components.WindowsUI.Example
 			ServiceContainer services = new ServiceContainer();
 			services.AddService(typeof(EnvDTE.ProjectItem), ReflectedCodeModel.CurrentProjectItem(project));
 			AppDomain.CurrentDomain.TypeResolve += resolve;
-			using (DesignSurface surface = new DesignSurface(services))
-			using (Form view = new Form())
+			try
 			{
-				surface.BeginLoad(typeof(Form));
-				IDesignerHost host = (IDesignerHost)surface.GetService(typeof(IDesignerHost));
-				DataRepeater repeater = (DataRepeater)host.CreateComponent(typeof(DataRepeater));
-				repeater.Size = new Size(460, 120);
-				((Form)host.RootComponent).Controls.Add(repeater);
-				Control surfaceView = (Control)surface.View;
-				surfaceView.Dock = DockStyle.Fill;
-				view.Text = "Designer";
-				view.ClientSize = new Size(520, 220);
-				view.Controls.Add(surfaceView);
-				view.Show(owner);
-				host.GetDesigner(repeater).Verbs[0].Invoke();
-				MessageBox.Show(view, "TemplateRow: " + repeater.TemplateRow + ", preview rows: " + repeater.Controls.Count, "Designer");
+				using (DesignSurface surface = new DesignSurface(services))
+				using (Form view = new Form())
+				{
+					surface.BeginLoad(typeof(Form));
+					IDesignerHost host = (IDesignerHost)surface.GetService(typeof(IDesignerHost));
+					DataRepeater repeater = (DataRepeater)host.CreateComponent(typeof(DataRepeater));
+					repeater.Size = new Size(460, 120);
+					((Form)host.RootComponent).Controls.Add(repeater);
+					Control surfaceView = (Control)surface.View;
+					surfaceView.Dock = DockStyle.Fill;
+					view.Text = "Designer";
+					view.ClientSize = new Size(520, 220);
+					view.Controls.Add(surfaceView);
+					view.Show(owner);
+					try
+					{
+						host.GetDesigner(repeater).Verbs[0].Invoke();
+						MessageBox.Show(view, "TemplateRow: " + repeater.TemplateRow + ", preview rows: " + repeater.Controls.Count, "Designer");
+					}
+					catch (Exception exception)
+					{
+						// As Visual Studio's designer does, a verb's exception is shown and the
+						// designer stays up.
+						MessageBox.Show(view, exception.Message, "Designer", MessageBoxButtons.OK, MessageBoxIcon.Error);
+					}
+				}
+			}
+			finally
+			{
 				AppDomain.CurrentDomain.TypeResolve -= resolve;
 			}
 		}

@@ -1,7 +1,8 @@
 /*
  * The example window: makes its sample data (a people table and a list of fruits) and binds the
- * library's data controls to it. The people table is shared, so the navigator, the grid, the list
- * view, the bound combo box and date picker and the repeater all follow one current record.
+ * library's data controls to it. The people table is shared: the navigator, the grid, the bound
+ * combo box and date picker and the repeater follow one current record, and the list view, which
+ * has no current record, shows the same rows.
  */
 using System;
 using System.ComponentModel;

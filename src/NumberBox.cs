@@ -616,8 +616,8 @@ namespace LanteRia.Components.WindowsUI
 			if (Char.IsNumber(keyChar))
 			{
 				// A digit is allowed while the significant figures of the remaining text are below
-				// the limit.
-				if (this.GetSignificantFigureCount(unselectedText) < this.maxSignificantFigures)
+				// the limit, or always when the limit is -1.
+				if (this.maxSignificantFigures == -1 || this.GetSignificantFigureCount(unselectedText) < this.maxSignificantFigures)
 				{
 					return true;
 				}

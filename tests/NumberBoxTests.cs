@@ -98,7 +98,7 @@ namespace LanteRia.Components.WindowsUI.Tests
 		}
 
 		[Fact]
-		public void TheDigitLimitStillTakesATrailingFractionalZero()
+		public void TheDigitLimitStillTakesATrailingFractionalZeroAndMinusOneSetsNone()
 		{
 			using (new EnglishCulture())
 			{
@@ -110,6 +110,11 @@ namespace LanteRia.Components.WindowsUI.Tests
 				box.Text = "";
 				Assert.Equal("12.5", box.Type("12.51").Text);
 				Assert.Equal("12.50", box.Type("0").Text);
+
+				// -1 sets no limit.
+				box.MaxSignificantFigures = -1;
+				box.Text = "";
+				Assert.Equal("123456", box.Type("123456").Text);
 			}
 		}
 

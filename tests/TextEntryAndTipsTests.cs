@@ -139,8 +139,20 @@ namespace LanteRia.Components.WindowsUI.Tests
 
 			balloon.SetToolTip(textBox, "Text");
 
-			Assert.True(textBox.IsHandleCreated);
+			IntPtr title, text;
+			int icon;
+			Assert.Equal(1, GetEditBalloon(textBox.Handle, out title, out text, out icon));
+			Assert.Equal("Title", Marshal.PtrToStringUni(title));
+			Assert.Equal("Text", Marshal.PtrToStringUni(text));
+			Assert.Equal((int)BalloonIcon.Warning, icon);
 		}
+
+		/// <summary>
+		/// The balloon that the Windows API stand-in keeps for an edit window, as EM_SHOWBALLOONTIP
+		/// showed it.
+		/// </summary>
+		[DllImport("libwin32stub.so")]
+		private static extern int GetEditBalloon(IntPtr hwnd, out IntPtr title, out IntPtr text, out int icon);
 
 		/// <summary>
 		/// The tools registered with the tooltip window, by the Windows message that counts them.

@@ -7,8 +7,8 @@
  * Under Mono, Graphics.GetHdc hands out the GpGraphics pointer and Font.ToHfont the GpFont pointer,
  * so an HDC here is a libgdiplus graphics and a selected font a libgdiplus font: text and theme parts
  * are drawn through libgdiplus. Mono's windows are not Windows windows, so window and common-control
- * messages only keep plain state (a tool-tip window's tools) and answer what Windows answers when
- * there is nothing to act on. The environment variable WIN32STUB_THEME, read on each call, chooses
+ * messages only keep plain state (a tool-tip window's tools, an edit window's balloon) and answer
+ * what Windows answers when there is nothing to act on. The environment variable WIN32STUB_THEME, read on each call, chooses
  * the look: "classic" turns visual styles off; anything else, or nothing, leaves them on.
  */
 #include <stdint.h>
@@ -551,9 +551,50 @@ static char *Copy(const char *text)
 	return text ? strdup(text) : NULL;
 }
 
+typedef struct { int cbStruct; const uint16_t *pszTitle, *pszText; int ttiIcon; } EDITBALLOONTIP;
+
+/* The balloon that EM_SHOWBALLOONTIP last showed on an edit window: its title, text and icon. */
+typedef struct Balloon {
+	void *hwnd;
+	uint16_t *title, *text;
+	int icon;
+	struct Balloon *next;
+} Balloon;
+
+static Balloon *balloons;
+
+static Balloon *FindBalloon(void *hwnd)
+{
+	Balloon *balloon;
+	for (balloon = balloons; balloon && balloon->hwnd != hwnd; balloon = balloon->next)
+		;
+	return balloon;
+}
+
+static uint16_t *CopyUtf16(const uint16_t *text)
+{
+	int length;
+	return text ? Utf16Copy(text, -1, &length) : NULL;
+}
+
+/* Not a Windows call, which has no message that reads a balloon back: gives the title, text and
+ * icon of the balloon last shown on an edit window, or FALSE when none has been. */
+int GetEditBalloon(void *hwnd, const uint16_t **title, const uint16_t **text, int *icon)
+{
+	Balloon *balloon = FindBalloon(hwnd);
+	if (!balloon)
+		return FALSE;
+	*title = balloon->title;
+	*text = balloon->text;
+	*icon = balloon->icon;
+	return TRUE;
+}
+
 intptr_t SendMessage(void *hwnd, unsigned int msg, intptr_t wParam, intptr_t lParam)
 {
 	TOOLINFO *info = (TOOLINFO *)lParam;
+	const EDITBALLOONTIP *balloonTip = (const EDITBALLOONTIP *)lParam;
+	Balloon *balloon;
 	Tool **tool;
 	int count;
 	switch (msg) {
@@ -614,6 +655,20 @@ intptr_t SendMessage(void *hwnd, unsigned int msg, intptr_t wParam, intptr_t lPa
 			Tip(hwnd)->tracking = (int)wParam ? info->uId : NULL;
 		return 0;
 	case EM_SHOWBALLOONTIP:
+		if (!balloonTip)
+			return FALSE;
+		if (!(balloon = FindBalloon(hwnd))) {
+			balloon = calloc(1, sizeof(Balloon));
+			balloon->hwnd = hwnd;
+			balloon->next = balloons;
+			balloons = balloon;
+		}
+		free(balloon->title);
+		free(balloon->text);
+		balloon->title = CopyUtf16(balloonTip->pszTitle);
+		balloon->text = CopyUtf16(balloonTip->pszText);
+		balloon->icon = balloonTip->ttiIcon;
+		return TRUE;
 	case EM_SETREADONLY:
 		return TRUE;
 	default:
