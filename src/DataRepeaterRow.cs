@@ -237,8 +237,9 @@ namespace LanteRia.Components.WindowsUI
 				DataRepeater dataRepeater = (DataRepeater)this.Parent;
 				CurrencyManager dataManager = (CurrencyManager)dataRepeater.BindingContext[dataRepeater.DataSource, dataRepeater.DataMember];
 				// A new row has no item yet, so one is added to the list and the last list entry
-				// becomes this row's item before the values are written.
-				if (isNew)
+				// becomes this row's item before the values are written. After a refused commit
+				// the row already has that item, and the corrected values are written into it.
+				if (isNew && !isError)
 				{
 					dataManager.AddNew();
 					dataItem = dataManager.List[dataManager.List.Count - 1];

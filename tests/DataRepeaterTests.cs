@@ -230,6 +230,32 @@ namespace LanteRia.Components.WindowsUI.Tests
 		}
 
 		[Fact]
+		public void ARefusedNewRowCorrectedCommitsIntoTheTable()
+		{
+			DataTable table = People();
+			DataRepeater repeater;
+			using (Host host = Shown(table, out repeater))
+			{
+				PersonRow blank = Row(repeater, 3);
+				blank.NameBox.Focus();
+				Application.DoEvents();
+				blank.NameBox.Text = "Ann";
+				CloseTheMessageSoon();
+				Row(repeater, 0).NameBox.Focus();
+				Assert.True(blank.Flag("isError"));
+
+				blank.NameBox.Focus();
+				Application.DoEvents();
+				blank.NameBox.Text = "Eve";
+				Row(repeater, 0).NameBox.Focus();
+				Assert.False(blank.Flag("isError"));
+				Assert.False(blank.Flag("isNew"));
+				Assert.Equal(4, table.Rows.Count);
+				Assert.Equal("Eve", table.Rows[3]["Name"]);
+			}
+		}
+
+		[Fact]
 		public void EmptyingTheListLeavesTheControlsThatShareItInStep()
 		{
 			DataTable table = People();
