@@ -336,15 +336,18 @@ namespace LanteRia.Components.WindowsUI
 
 			NativeMethods.ClientToScreen(control.Handle, ref pt);
 
-			// Track changes to visibility...
+			// Track changes to visibility... Removing before adding keeps one handler of each.
+			control.VisibleChanged -= new EventHandler(control_VisibleChanged);
 			control.VisibleChanged += new EventHandler(control_VisibleChanged);
 
 			// Hide the balloons when the top level window moves or is deactivated...
+			topLevelControl.Move -= new EventHandler(topLevelControl_Move);
 			topLevelControl.Move += new EventHandler(topLevelControl_Move);
 
 			if (topLevelControl is System.Windows.Forms.Form)
 			{
 				Form parentForm = (Form)topLevelControl;
+				parentForm.Deactivate -= new EventHandler(topLevelForm_Deactivate);
 				parentForm.Deactivate += new EventHandler(topLevelForm_Deactivate);
 			}
 
@@ -585,8 +588,8 @@ namespace LanteRia.Components.WindowsUI
 			}
 
 			// In tracking mode the balloon is repositioned on every call, even for a control that
-			// was registered earlier.
-			if (showAlways)
+			// was registered earlier, once the handles that place it exist.
+			if (showAlways && handlesAreCreated)
 			{
 				SetTrackActive(control);
 			}

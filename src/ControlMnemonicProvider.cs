@@ -155,9 +155,9 @@ namespace LanteRia.Components.WindowsUI
                                 !dynamicMnemonics.Contains(key))
                             {
                                 control.Text  = control.Text.Insert(i, "&");
-                                // The value is unused; only the key matters, both to block reuse
-                                // and so ClearDynamicMnemonics can find the ampersand later.
-                                dynamicMnemonics.Add(key, null);
+                                // The key blocks reuse, and the control tells ClearDynamicMnemonics
+                                // whose text holds the ampersand.
+                                dynamicMnemonics.Add(key, control);
                                 break;
                             }
                         }
@@ -170,9 +170,9 @@ namespace LanteRia.Components.WindowsUI
 		}
         
         /// <summary>
-        /// Recursively visits every descendant, whatever its type. For each recorded dynamic key,
+        /// Recursively visits every descendant. For each dynamic key recorded for that control,
         /// it removes the ampersand of the first "&amp;" plus key match found in the lower-cased
-        /// text. Example: "S&amp;end" lowers to "s&amp;end", "&amp;e" is found at position 1, and
+        /// text, so other texts keep their ampersands. Example: "S&amp;end" lowers to "s&amp;end", "&amp;e" is found at position 1, and
         /// removing that one character restores "Send". The search runs on lower-cased text because
         /// the keys were stored lower-cased.
         /// </summary>
@@ -183,7 +183,7 @@ namespace LanteRia.Components.WindowsUI
 				foreach (char mnemonic in dynamicMnemonics.Keys)
 				{
 					int mnemonicPos;
-					if ((mnemonicPos = control.Text.ToLower().IndexOf("&" + mnemonic)) > -1)
+					if (dynamicMnemonics[mnemonic] == control && (mnemonicPos = control.Text.ToLower().IndexOf("&" + mnemonic)) > -1)
 					{
 						control.Text = control.Text.Remove(mnemonicPos, 1);
 					}
@@ -281,8 +281,9 @@ namespace LanteRia.Components.WindowsUI
 
         protected override void Apply()
         {
-            // Existing mnemonics are scanned again before assigning, so keys present in the text
-            // at this point are respected.
+            // Existing mnemonics are scanned afresh before assigning, so keys present in the text
+            // at this point are respected, and none from an earlier scan linger.
+            existingMnemonics.Clear();
             GetExistingMnemonics(parentControl);
             Apply(parentControl);
         }

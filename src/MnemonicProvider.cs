@@ -39,9 +39,9 @@ namespace LanteRia.Components.WindowsUI
 		protected Hashtable existingMnemonics = new Hashtable();
 
 		/// <summary>
-		/// Keys this provider inserted; the values are null. It is checked alongside
-		/// existingMnemonics so no key is handed out twice, and read back when the inserted
-		/// ampersands are stripped.
+		/// Keys this provider inserted; the values are the controls given them. It is checked
+		/// alongside existingMnemonics so no key is handed out twice, and read back when the
+		/// inserted ampersands are stripped.
 		/// </summary>
 		protected Hashtable dynamicMnemonics = new Hashtable();
 

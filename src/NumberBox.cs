@@ -74,6 +74,10 @@ namespace LanteRia.Components.WindowsUI
 		/// instead of resetting to zero.
 		/// </summary>
 		private bool overflowExceptionOccurred = false;
+		/// <summary>
+		/// Set while the Text setter replaces a refused value by 0.
+		/// </summary>
+		private bool fallingBack = false;
 
 		/// <summary>
 		/// Raised from OnTextChanged, so it fires on every text change, including partial input
@@ -134,6 +138,8 @@ namespace LanteRia.Components.WindowsUI
                 {
                     components.Dispose();
                 }
+				// The menu is made outside components, so it is disposed here.
+				this.contextMenu.Dispose();
             }
             base.Dispose( disposing );
         }
@@ -195,13 +201,13 @@ namespace LanteRia.Components.WindowsUI
 
 		#region Number
 		/// <summary>
-		/// Counts digits after trimming trailing zeros, but only when a '.' is present. For
-		/// example, "12.500" becomes "12.5", giving 3, while "1200" gives 4 and "0.05" gives 3,
-		/// because leading zeros are counted.
+		/// Counts digits after trimming trailing zeros, but only when the culture's decimal
+		/// separator is present. For example, "12.500" becomes "12.5", giving 3, while "1200"
+		/// gives 4 and "0.05" gives 3, because leading zeros are counted.
 		/// </summary>
 		private int GetSignificantFigureCount(string text)
 		{
-			if (text.IndexOf('.') > -1)
+			if (text.IndexOf(this.decimalSeparator) > -1)
 			{
 				text = text.TrimEnd('0');
 			}
@@ -470,9 +476,8 @@ namespace LanteRia.Components.WindowsUI
 				}
 				else if (this.overflowExceptionOccurred)
 				{
-					// The sign test reads the text currently shown, not the rejected value, to
-					// choose between Maximum and Minimum.
-					if (this.Text.IndexOf('-') == -1)
+					// The sign of the rejected value chooses between Maximum and Minimum.
+					if (value.IndexOf('-') == -1)
 					{
 						this.Value = this.maximum;
 					}
@@ -481,10 +486,18 @@ namespace LanteRia.Components.WindowsUI
 						this.Value = this.minimum;
 					}
 				}
-				else
+				else if (!this.fallingBack)
 				{
 					// Any other unparsable value, such as "abc", is replaced by 0.
+					this.fallingBack = true;
 					this.Value = 0;
+					this.fallingBack = false;
+				}
+				else
+				{
+					// The text of that 0 is refused too, as Format "C" gives without
+					// AllowCurrencySymbol; it is shown as written, not replaced again without end.
+					base.Text = value;
 				}
 			}
 		}
@@ -626,7 +639,7 @@ namespace LanteRia.Components.WindowsUI
 					// At the limit, a '0' typed after the '.' is still allowed because trailing
 					// fractional zeros are not counted. For example, with a limit of 3 and text
 					// "12.5", a '0' at the end gives "12.50".
-					if (this.allowDecimalSeparator && keyChar == '0' && this.Text.IndexOf('.') > -1 && this.Text.IndexOf('.') < this.SelectionStart)
+					if (this.allowDecimalSeparator && keyChar == '0' && this.Text.IndexOf(this.decimalSeparator) > -1 && this.Text.IndexOf(this.decimalSeparator) < this.SelectionStart)
 					{
 						return true;
 					}
@@ -748,8 +761,11 @@ namespace LanteRia.Components.WindowsUI
 				if (this.allowEmpty)
 				{
 					// Text with no digits, such as "-" or "$", counts as valid only with
-					// AllowEmpty, and it also clears the shown text as a side effect.
-					this.Text = string.Empty;
+					// AllowEmpty, and where it is the shown text it is cleared as a side effect.
+					if (text == base.Text)
+					{
+						this.Text = string.Empty;
+					}
 					return true;
 				}
 				else
@@ -769,6 +785,11 @@ namespace LanteRia.Components.WindowsUI
 				else
 				{
 					number = decimal.Parse(text);
+				}
+				// A sign or a fraction stands only where its flag allows it, as for typed keys.
+				if ((number < 0 && !this.allowNegativeSign) || (number != decimal.Truncate(number) && !this.allowDecimalSeparator))
+				{
+					return false;
 				}
 				// Digits are counted on the parsed number's own string, so grouping symbols and
 				// the currency sign never count. For example, "1,234.50" parses to 1234.50 and
@@ -842,10 +863,10 @@ namespace LanteRia.Components.WindowsUI
 						this.Value = 0;
 					}
 				}
-				else if (this.trimInsignificantZeros)
+				else
 				{
 					// Assigning Value also clamps into Minimum..Maximum through the Value setter.
-					this.Value = GetValueInsignificantZerosTrimmed(this.Value);
+					this.Value = this.trimInsignificantZeros ? GetValueInsignificantZerosTrimmed(this.Value) : this.Value;
 				}
 				// Writes base.Text directly, bypassing the Text setter. For example, with a null
 				// Format, "1,000" is rewritten as "1000".

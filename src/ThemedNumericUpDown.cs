@@ -372,9 +372,14 @@ namespace LanteRia.Components.WindowsUI
 				string temp = base.Text.Substring(0, editControl.SelectionStart) + (string)(dataObject.GetData(DataFormats.Text)) + base.Text.Substring(editControl.SelectionStart + editControl.SelectionLength);
 				try
 				{
-					// With decimal places the candidate must parse as a decimal, otherwise as a
-					// 32-bit integer; a format or overflow error leaves result false.
-					if (base.DecimalPlaces > 0)
+					// In hexadecimal mode the candidate must parse as a hexadecimal integer, with
+					// decimal places as a decimal, otherwise as a 32-bit integer; a format or
+					// overflow error leaves result false.
+					if (this.Hexadecimal)
+					{
+						Convert.ToInt32(temp, 16);
+					}
+					else if (base.DecimalPlaces > 0)
 					{
 						Convert.ToDecimal(temp);
 					}

@@ -32,6 +32,13 @@ namespace LanteRia.Components.WindowsUI.Tests
 			LinkLabel link = new LinkLabel();
 			link.Text = "Help";
 			panel.Controls.Add(link);
+			Label questions = new Label();
+			questions.Text = "Q&&A";
+			questions.TabIndex = 7;
+			panel.Controls.Add(questions);
+			TextBox entry = new TextBox();
+			entry.Text = "R&S";
+			panel.Controls.Add(entry);
 			ControlMnemonicProvider provider = new ControlMnemonicProvider();
 
 			provider.SetUseAutoMnemonics(panel, true);
@@ -44,6 +51,7 @@ namespace LanteRia.Components.WindowsUI.Tests
 			Assert.Equal("Cancel", cancel.Text);
 			Assert.Equal("&Name", name.Text);
 			Assert.Equal("Help", link.Text);
+			Assert.Equal("&Q&&A", questions.Text);
 			Assert.True(provider.GetUseAutoMnemonics(panel));
 
 			provider.SetUseAutoMnemonics(panel, false);
@@ -53,6 +61,24 @@ namespace LanteRia.Components.WindowsUI.Tests
 			Assert.Equal("E&xit", exit.Text);
 			Assert.Equal("Xylophone", xylophone.Text);
 			Assert.Equal("Name", name.Text);
+			Assert.Equal("Q&&A", questions.Text);
+			Assert.Equal("R&S", entry.Text);
+		}
+
+		[Fact]
+		public void RegisteringAgainReadsTheKeysAsTheTextsHoldThem()
+		{
+			Panel panel = new Panel();
+			Button send = AddButton(panel, "Send", 0);
+			ControlMnemonicProvider provider = new ControlMnemonicProvider();
+
+			provider.SetUseAutoMnemonics(panel, true);
+			provider.SetUseAutoMnemonics(panel, true);
+			Assert.Equal("&Send", send.Text);
+			provider.SetUseAutoMnemonics(panel, false);
+			provider.SetUseAutoMnemonics(panel, true);
+
+			Assert.Equal("&Send", send.Text);
 		}
 
 		[Fact]

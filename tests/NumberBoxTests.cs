@@ -138,9 +138,18 @@ namespace LanteRia.Components.WindowsUI.Tests
 				Assert.Equal("0", plain.Text);
 				plain.Text = "";
 				Assert.Equal("0", plain.Text);
+				// A sign or a fraction that the flags forbid is refused as a typed one is.
+				plain.Text = "-5";
+				Assert.Equal("0", plain.Text);
+				plain.Text = "1.5";
+				Assert.Equal("0", plain.Text);
 				plain.Format = "N2";
-				plain.Value = 3.5m;
-				Assert.Equal("3.50", plain.Text);
+				plain.Value = 1234;
+				Assert.Equal("1,234.00", plain.Text);
+				// A format whose own text is refused ends in its 0 instead of recursing.
+				plain.Format = "C";
+				plain.Value = 5;
+				Assert.Equal("$0.00", plain.Text);
 
 				NumberBox empty = new NumberBox();
 				empty.AllowEmpty = true;
@@ -168,6 +177,12 @@ namespace LanteRia.Components.WindowsUI.Tests
 				box.Format = "0.00";
 				box.LeaveBox();
 				Assert.Equal("2.50", box.Text);
+
+				box.TrimInsignificantZeros = false;
+				box.Maximum = 100;
+				box.Text = "150";
+				box.LeaveBox();
+				Assert.Equal("100.00", box.Text);
 			}
 		}
 
@@ -217,6 +232,13 @@ namespace LanteRia.Components.WindowsUI.Tests
 					Popup(box.ContextMenu);
 					Assert.False(items[4].Enabled);
 					Assert.False(items[7].Enabled);
+
+					// Judging a paste of no digits keeps the text.
+					box.AllowEmpty = true;
+					Clipboard.SetText("--");
+					Popup(box.ContextMenu);
+					Assert.True(items[4].Enabled);
+					Assert.Equal("145", box.Text);
 				}
 			}
 		}

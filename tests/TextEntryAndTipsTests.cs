@@ -79,6 +79,11 @@ namespace LanteRia.Components.WindowsUI.Tests
 					Assert.Equal(5m, upDown.Value);
 					upDown.Controls[1].Focus();
 					upDown.Focus();
+
+					upDown.Hexadecimal = true;
+					((TextBox)upDown.Controls[1]).SelectAll();
+					Clipboard.SetText("1A");
+					Assert.False(upDown.RefusesPaste());
 				}
 			}
 		}
@@ -246,6 +251,14 @@ namespace LanteRia.Components.WindowsUI.Tests
 				Assert.Equal(0, Tracking(tip));
 			}
 			tip.Dispose();
+
+			// A control that has a handle before it has a window takes a tip all the same.
+			BalloonToolTip early = new BalloonToolTip();
+			early.ShowAlways = true;
+			Button lone = new Button();
+			Assert.NotEqual(IntPtr.Zero, lone.Handle);
+			early.SetToolTip(lone, "Lone");
+			Assert.Equal("Lone", early.GetToolTip(lone));
 		}
 
 		[Fact]
