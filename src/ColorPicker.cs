@@ -161,6 +161,8 @@ namespace LanteRia.Components.WindowsUI
 				// pixel inside it, so light colours and Transparent still show a visible border.
 				graphics.DrawRectangle(pen,2,2,16,10);
                 graphics.FillRectangle(solidBrush, 3, 3, 15, 9);
+				solidBrush.Dispose();
+				graphics.Dispose();
 				imageList.Images.Add(bm);
                 ExtendedComboBoxItem extendedComboBoxItem = new ExtendedComboBoxItem();
                 extendedComboBoxItem.Text = c.Name;
@@ -172,6 +174,8 @@ namespace LanteRia.Components.WindowsUI
 			// OwnerDrawFixed, which is what makes the swatches appear.
 			this.ImageList = imageList;
 			this.EndUpdate();
+			pen.Dispose();
+			brush.Dispose();
 		}
 	}
 }

@@ -489,7 +489,7 @@ namespace LanteRia.Components.WindowsUI
                 // Between GetHdc and ReleaseHdc, all drawing goes through the raw device context.
                 HandleRef hdc = new HandleRef(e.Graphics, dc);
 
-                NativeMethods.SetBkMode(hdc, 0);
+                NativeMethods.SetBkMode(hdc, 1 /* TRANSPARENT */);
 
                 // initialize colors for the text
                 COLORREF color = new COLORREF();

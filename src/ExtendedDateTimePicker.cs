@@ -208,8 +208,9 @@ public new bool Checked {
 		private void Parent_Paint(object sender, PaintEventArgs e) {
    			this.ResetFocus();
    			// Removing the handler makes this run only once. A new delegate over the same method
-   			// and target removes the one added in OnParentChanged.
-   			this.Parent.Paint -= new PaintEventHandler(this.Parent_Paint);
+   			// and target removes the one added in OnParentChanged, from the control that painted,
+   			// which need no longer be the parent.
+   			((Control)sender).Paint -= new PaintEventHandler(this.Parent_Paint);
 		}
 	}
 }

@@ -37,12 +37,15 @@ namespace LanteRia.Components.WindowsUI
 			Bitmap bitmap = Image.FromHbitmap(iconInfo.hbmColor);
 
 			// Delete icon bitmaps from memory
-			NativeMethods.DestroyIcon(iconInfo.hbmColor);
-			NativeMethods.DestroyIcon(iconInfo.hbmMask);
+			NativeMethods.DeleteObject(new HandleRef(null, iconInfo.hbmColor));
+			NativeMethods.DeleteObject(new HandleRef(null, iconInfo.hbmMask));
 
 			// If the color bitmap can't store each pixel in at least 32 bits (i.e. 4 bytes)
 			if (Image.GetPixelFormatSize(bitmap.PixelFormat) < 32)
+			{
+				bitmap.Dispose();
 				return icon.ToBitmap();
+			}
 
 			// Prepare to check if the bitmap really has an alpha channel
 			BitmapData bitmapData;
@@ -76,11 +79,16 @@ namespace LanteRia.Components.WindowsUI
 			bitmap.UnlockBits(bitmapData);
 
 			// With real alpha, a copy of the ARGB view is returned; otherwise the icon's own
-			// conversion is used.
+			// conversion is used. The bitmaps it was made from are then disposed.
+			Bitmap result;
 			if (hasAlpha)
-				return new Bitmap(tempBitmap);
+				result = new Bitmap(tempBitmap);
 			else
-				return new Bitmap(icon.ToBitmap());
+				using (Bitmap converted = icon.ToBitmap())
+					result = new Bitmap(converted);
+			tempBitmap.Dispose();
+			bitmap.Dispose();
+			return result;
 		}
 	}
 }

@@ -151,9 +151,6 @@ namespace LanteRia.Components.WindowsUI
 
 		[DllImport("user32.dll")]
 		public static extern bool GetIconInfo(IntPtr hIcon, out ICONINFO iconInfo);
-
-		[DllImport("user32.dll")]
-		public static extern bool DestroyIcon(IntPtr hIcon);
 		#endregion
 
 		#region gdi32

@@ -145,6 +145,7 @@ namespace LanteRia.Components.WindowsUI
 				{
 					SolidBrush backBrush = new SolidBrush(this.BackColor);
 					e.Graphics.FillRectangle(backBrush, this.ClientRectangle.X + 1, this.ClientRectangle.Y + 1, this.ClientRectangle.Width - 3, this.ClientRectangle.Height - 3);
+					backBrush.Dispose();
 				}
 
 				PaintImage(e.Graphics, bounds);
@@ -176,6 +177,7 @@ namespace LanteRia.Components.WindowsUI
 					// and centered vertically. With Width 75 and a 12-pixel mark, it starts at x =
 					// 59.
 					e.Graphics.DrawString("6", markFont, brush, this.Width - 4 - markSize.Width, (this.Height - markSize.Height) / 2.0f);
+					markFont.Dispose();
 				}
 
 				if (this.Enabled && this.Focused && this.ShowFocusCues) 
@@ -199,9 +201,13 @@ namespace LanteRia.Components.WindowsUI
 					// The themed face keeps a wider 5-pixel margin, so a custom BackColor leaves
 					// the theme's border visible.
 					e.Graphics.FillRectangle(backBrush, this.ClientRectangle.X + 5, this.ClientRectangle.Y + 5, this.ClientRectangle.Width - 10, this.ClientRectangle.Height - 10);
+					backBrush.Dispose();
 				}
 
 				this.PaintImage(e.Graphics, this.ClientRectangle);
+				// The text is drawn through a new HDC, taken after the Graphics drawing above.
+				hdc = e.Graphics.GetHdc();
+				hdcHandleRef = new HandleRef(e.Graphics, hdc);
 				if (this.Text != null && this.Text.Length > 0)
 				{
 					Rectangle textRectangle = bounds;
@@ -211,6 +217,7 @@ namespace LanteRia.Components.WindowsUI
 					textRectangle.Height -= 6;
 					PaintText(hdcHandleRef, textRectangle);
 				}
+				e.Graphics.ReleaseHdc(hdc);
 
 				if (this.isDropDown)
 				{
@@ -218,7 +225,7 @@ namespace LanteRia.Components.WindowsUI
 					SizeF markSize = e.Graphics.MeasureString("6", markFont);
 					Brush brush = this.Enabled ? SystemBrushes.ControlText : SystemBrushes.FromSystemColor(SystemColors.GrayText);
 					e.Graphics.DrawString("6", markFont, brush, this.Width - 4 - markSize.Width, (this.Height - markSize.Height) / 2.0f);
-
+					markFont.Dispose();
 				}
 
 				if (this.Enabled && this.Focused && this.ShowFocusCues) 
@@ -383,6 +390,7 @@ namespace LanteRia.Components.WindowsUI
 			SolidBrush erasePen = new SolidBrush(g.GetNearestColor(SystemColors.Control));
 
 			g.FillRectangle(erasePen, bounds.X + 1, bounds.Y + 1, bounds.Width - 3, bounds.Height - 3);
+			erasePen.Dispose();
 
 			if (isFocused) 
 			{
@@ -533,7 +541,7 @@ namespace LanteRia.Components.WindowsUI
 				originalBounds.bottom++;
 			}
 
-			NativeMethods.SetBkMode(hdcHandleRef, 0);
+			NativeMethods.SetBkMode(hdcHandleRef, 1 /* TRANSPARENT */);
 
 			// Only the red, green and blue bytes of ForeColor or GrayText are copied; alpha is not
 			// carried.
@@ -683,7 +691,11 @@ namespace LanteRia.Components.WindowsUI
 					this.Invalidate();
 				}
 				base.OnKeyUp (e);
-				base.OnLostFocus (e);
+				// LostFocus is raised only where focus has really left.
+				if (!this.Focused)
+				{
+					base.OnLostFocus (e);
+				}
 			}
 		}
 

@@ -513,7 +513,7 @@ namespace LanteRia.Components.WindowsUI
 
 			// A transparent background keeps the parent background painted earlier visible between
 			// the characters.
-			NativeMethods.SetBkMode(hdcHandleRef, 0 /* TRANSPARENT */);
+			NativeMethods.SetBkMode(hdcHandleRef, 1 /* TRANSPARENT */);
 			COLORREF colRef = new COLORREF();
 
 			// Disabled text uses SystemColors.GrayText instead of ForeColor.

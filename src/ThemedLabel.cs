@@ -140,6 +140,12 @@ namespace LanteRia.Components.WindowsUI
 						uFormat |= DT_HIDEPREFIX;
 					}
 
+					if (!this.UseMnemonic)
+					{
+						// Without mnemonics an ampersand is plain text.
+						uFormat |= 0x800 /* DT_NOPREFIX */;
+					}
+
 					// Determine rectangle for text.
 					RECT r = new RECT(base.ClientRectangle.Left, base.ClientRectangle.Top, base.ClientRectangle.Right, base.ClientRectangle.Bottom);
 					// rText receives the wrapped text's extent from the measuring call; r keeps
@@ -192,7 +198,7 @@ namespace LanteRia.Components.WindowsUI
 						r.top = r.bottom - requiredHeight;
 					}
 
-					NativeMethods.SetBkMode(hdcHandleRef, 0 /* TRANSPARENT */);
+					NativeMethods.SetBkMode(hdcHandleRef, 1 /* TRANSPARENT */);
 
 					COLORREF color = new COLORREF();
 					color.r = this.ForeColor.R;
@@ -237,7 +243,11 @@ namespace LanteRia.Components.WindowsUI
 							break;
 					}
 
-					if (this.ShowKeyboardCues) 
+					if (!this.UseMnemonic)
+					{
+						fmt.HotkeyPrefix = System.Drawing.Text.HotkeyPrefix.None;
+					}
+					else if (this.ShowKeyboardCues) 
 					{
 						// Show underlines the & mnemonic; Hide consumes the & without underlining
 						// it.
@@ -249,7 +259,8 @@ namespace LanteRia.Components.WindowsUI
 					}
 
 					// Text is laid out over the whole client rectangle in SystemColors.GrayText.
-					e.Graphics.DrawString(this.Text, this.Font, new SolidBrush(SystemColors.GrayText), this.ClientRectangle, fmt);
+					e.Graphics.DrawString(this.Text, this.Font, SystemBrushes.GrayText, this.ClientRectangle, fmt);
+					fmt.Dispose();
 				}
 			}
 			else 

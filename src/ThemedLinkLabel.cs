@@ -142,8 +142,9 @@ namespace LanteRia.Components.WindowsUI
 				RECT clientRectangle = new RECT(this.ClientRectangle.Left, this.ClientRectangle.Top, this.ClientRectangle.Right, this.ClientRectangle.Bottom);
 				UInt32 uFormat = 0;
 
-				// Alignment is left to DrawText by combining horizontal and vertical flags; for
-				// example, MiddleRight gives DT_RIGHT|DT_VCENTER = 6.
+				// Alignment combines horizontal and vertical flags; for example, MiddleRight gives
+				// DT_RIGHT|DT_VCENTER = 6. DrawText aligns only single lines vertically, so the
+				// wrapped text is measured and moved down below.
 				switch (this.TextAlign) 
 				{
 					case (ContentAlignment.TopLeft) :
@@ -187,6 +188,12 @@ namespace LanteRia.Components.WindowsUI
 				{
 					uFormat |= DT_HIDEPREFIX;
 				}
+
+				if (!this.UseMnemonic)
+				{
+					// Without mnemonics an ampersand is plain text.
+					uFormat |= 0x800 /* DT_NOPREFIX */;
+				}
   
 				// Underlined copy of the font; both its HFONT and the Font object are freed after
 				// the old font is restored.
@@ -194,11 +201,25 @@ namespace LanteRia.Components.WindowsUI
 				HandleRef underlineHandleRef = new HandleRef(underline, underline.ToHfont());
 				IntPtr hFontDefault = NativeMethods.SelectObject(hdcHandleRef, underlineHandleRef);
 
-				NativeMethods.SetBkMode(hdcHandleRef, 0 /* TRANSPARENT */);
+				if ((uFormat & (4 /* DT_VCENTER */ | 8 /* DT_BOTTOM */)) != 0)
+				{
+					RECT textRectangle = clientRectangle;
+					NativeMethods.DrawText(hdcHandleRef, this.Text, this.Text.Length, ref textRectangle, uFormat | 0x400 /* DT_CALCRECT */);
+					int spare = (clientRectangle.bottom - clientRectangle.top) - (textRectangle.bottom - textRectangle.top);
+					clientRectangle.top += ((uFormat & 4 /* DT_VCENTER */) != 0) ? spare / 2 : spare;
+				}
+
+				NativeMethods.SetBkMode(hdcHandleRef, 1 /* TRANSPARENT */);
 				COLORREF color = new COLORREF();
-				// Visited takes priority over active, so a visited link keeps its colour while
-				// pressed.
-				if (this.LinkVisited) 
+				// A disabled link takes the disabled colour; otherwise visited takes priority over
+				// active, so a visited link keeps its colour while pressed.
+				if (!this.Enabled)
+				{
+					color.r = this.DisabledLinkColor.R;
+					color.g = this.DisabledLinkColor.G;
+					color.b = this.DisabledLinkColor.B;
+				}
+				else if (this.LinkVisited) 
 				{
 					color.r = this.VisitedLinkColor.R;
 					color.g = this.VisitedLinkColor.G;

@@ -128,7 +128,8 @@ namespace LanteRia.Components.WindowsUI
 
 		private void ResetImage()
 		{
-			this.imageType = TipLabelImageType.Information;
+			// Through the property, so the information icon replaces the custom picture.
+			this.ImageType = TipLabelImageType.Information;
 		}
 		#endregion
 
@@ -238,6 +239,8 @@ namespace LanteRia.Components.WindowsUI
 			// The border is drawn one pixel inside the width and height, so its right and bottom
 			// edges fall within the client area.
 			e.Graphics.DrawRectangle(pen, 0, 0, this.Width - 1, this.Height - 1);
+			pen.Dispose();
+			brush.Dispose();
 		}
 
 		#endregion

@@ -169,9 +169,9 @@ namespace LanteRia.Components.WindowsUI
 	internal struct TPMPARAMS
 	{
 		public int cbSize;        
-		public int rcExclude_bottom;
 		public int rcExclude_left;
-		public int rcExclude_right;
 		public int rcExclude_top;
+		public int rcExclude_right;
+		public int rcExclude_bottom;
 	}
 }

@@ -8,6 +8,17 @@ namespace LanteRia.Components.WindowsUI.Tests
 {
 	public class DataControlsTests
 	{
+		private class PaintedPanel : Panel
+		{
+			public void PaintNow()
+			{
+				using (Graphics graphics = this.CreateGraphics())
+				{
+					this.OnPaint(new PaintEventArgs(graphics, this.ClientRectangle));
+				}
+			}
+		}
+
 		private static Bitmap Solid(Color color, int size)
 		{
 			Bitmap bitmap = new Bitmap(size, size);
@@ -132,6 +143,13 @@ namespace LanteRia.Components.WindowsUI.Tests
 				Assert.Equal("2002-03-04", picker.Text);
 				Assert.Equal(4, changes);
 			}
+
+			// A picker taken off a parent that has not painted yet leaves it able to paint.
+			PaintedPanel panel = new PaintedPanel();
+			ExtendedDateTimePicker moved = new ExtendedDateTimePicker();
+			panel.Controls.Add(moved);
+			panel.Controls.Remove(moved);
+			panel.PaintNow();
 		}
 
 		[Fact]

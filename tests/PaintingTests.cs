@@ -15,6 +15,14 @@ namespace LanteRia.Components.WindowsUI.Tests
 			}
 		}
 
+		private class KeyedButton : ThemedButton
+		{
+			public void KeyUp(Keys key)
+			{
+				this.OnKeyUp(new KeyEventArgs(key));
+			}
+		}
+
 		private class ClippedGroupBox : ThemedGroupBox
 		{
 			public Bitmap PaintClipped(Rectangle clip)
@@ -86,6 +94,27 @@ namespace LanteRia.Components.WindowsUI.Tests
 				while (Host.Dark(bitmap, new Rectangle(0, bottom, 200, 1)) == 0) bottom--;
 				// The ink lies evenly about the middle row, 50.
 				Assert.InRange(top + bottom, 96, 104);
+			}
+		}
+
+		[Theory]
+		[InlineData(true)]
+		[InlineData(false)]
+		public void ThemedLabelWithoutMnemonicsDrawsItsAmpersands(bool enabled)
+		{
+			ThemedLabel plain = new ThemedLabel();
+			ThemedLabel doubled = new ThemedLabel();
+			plain.Text = "A&B";
+			plain.UseMnemonic = false;
+			doubled.Text = "A&&B";
+			plain.Enabled = doubled.Enabled = enabled;
+			doubled.Top = 30;
+			using (new Host(plain, doubled))
+			{
+				Bitmap expected = Host.Snapshot(doubled);
+				Bitmap actual = Host.Snapshot(plain);
+				Rectangle all = new Rectangle(0, 0, plain.Width, plain.Height);
+				Assert.Equal(Host.Count(expected, all, delegate(Color c) { return c.GetBrightness() < 0.8f; }), Host.Count(actual, all, delegate(Color c) { return c.GetBrightness() < 0.8f; }));
 			}
 		}
 
@@ -177,7 +206,24 @@ namespace LanteRia.Components.WindowsUI.Tests
 					Assert.True(Host.Dark(bitmap, middle) > 0);
 					Assert.Equal(0, Host.Dark(bitmap, new Rectangle(4, 4, 20, 18)));
 					Assert.Equal(0, Host.Dark(Host.Snapshot(disabled), middle));
+					// The text leaves the face behind it as it is.
+					Assert.Equal(0, Host.Count(bitmap, middle, delegate(Color c) { return c.ToArgb() == Color.White.ToArgb(); }));
 				}
+			}
+		}
+
+		[Fact]
+		public void ThemedButtonKeepsItsFocusWhenAKeyIsReleased()
+		{
+			KeyedButton button = new KeyedButton();
+			int lost = 0;
+			button.LostFocus += delegate { lost++; };
+			using (new Host(button))
+			{
+				button.Focus();
+				button.KeyUp(Keys.A);
+				Assert.True(button.Focused);
+				Assert.Equal(0, lost);
 			}
 		}
 
@@ -238,19 +284,33 @@ namespace LanteRia.Components.WindowsUI.Tests
 		}
 
 		[Fact]
-		public void ThemedLinkLabelDrawsInTheLinkOrVisitedColour()
+		public void ThemedLinkLabelDrawsInTheColourOfItsStateWhereItIsAligned()
 		{
 			ThemedLinkLabel link = new ThemedLinkLabel();
 			ThemedLinkLabel visited = new ThemedLinkLabel();
-			link.Text = visited.Text = "Link";
+			ThemedLinkLabel disabled = new ThemedLinkLabel();
+			ThemedLinkLabel middle = new ThemedLinkLabel();
+			link.Text = visited.Text = disabled.Text = middle.Text = "Link";
 			visited.LinkVisited = true;
 			visited.Top = 30;
-			using (new Host(link, visited))
+			disabled.Enabled = false;
+			disabled.Top = 60;
+			middle.AutoSize = false;
+			middle.TextAlign = ContentAlignment.MiddleLeft;
+			middle.Size = new Size(100, 40);
+			middle.Top = 90;
+			using (new Host(link, visited, disabled, middle))
 			{
 				Rectangle all = new Rectangle(0, 0, link.Width, link.Height);
 				Assert.True(Host.Count(Host.Snapshot(link), all, delegate(Color c) { return IsColor(c, link.LinkColor); }) > 0);
 				Assert.True(Host.Count(Host.Snapshot(visited), all, delegate(Color c) { return IsColor(c, visited.VisitedLinkColor); }) > 0);
 				Assert.Equal(0, Host.Count(Host.Snapshot(visited), all, delegate(Color c) { return IsColor(c, link.LinkColor); }));
+				Assert.True(Host.Count(Host.Snapshot(disabled), all, delegate(Color c) { return IsColor(c, disabled.DisabledLinkColor); }) > 0);
+				Assert.Equal(0, Host.Count(Host.Snapshot(disabled), all, delegate(Color c) { return IsColor(c, link.LinkColor); }));
+
+				Bitmap centred = Host.Snapshot(middle);
+				Assert.Equal(0, Host.Count(centred, new Rectangle(0, 0, 100, 12), delegate(Color c) { return IsColor(c, link.LinkColor); }));
+				Assert.True(Host.Count(centred, new Rectangle(0, 12, 100, 16), delegate(Color c) { return IsColor(c, link.LinkColor); }) > 0);
 			}
 		}
 

@@ -159,8 +159,17 @@ void *SelectObject(void *hdc, void *object)
 	return previous;
 }
 
+/* The colour bitmaps that GetIconInfo has handed out and DeleteObject has not yet disposed. */
+static void *iconBitmaps[16];
+
 int DeleteObject(void *object)
 {
+	int i;
+	for (i = 0; i < 16; i++)
+		if (object && iconBitmaps[i] == object) {
+			iconBitmaps[i] = NULL;
+			return GdipDisposeImage(object) == 0;
+		}
 	/* Font.ToHfont under Mono returns the Font's own object, which the Font frees. */
 	return object != NULL;
 }
@@ -264,15 +273,20 @@ static void *TextFormat(void *g, void *font, unsigned int format)
 	return result;
 }
 
-/* Draws or, with DT_CALCRECT, measures UTF-16 text in the HDC's font and the given colour. */
-static int DrawUtf16(void *hdc, const uint16_t *text, int length, RECT *rect, unsigned int format, uint32_t argb)
+/* Draws or, with DT_CALCRECT, measures UTF-16 text in the HDC's font and the given colour, over
+ * the given background colour where it is not 0. An HDC that its graphics has taken back is no
+ * longer one, and nothing is drawn through it. */
+static int DrawUtf16(void *hdc, const uint16_t *text, int length, RECT *rect, unsigned int format, uint32_t argb, uint32_t back)
 {
 	void *font = DcFont(hdc);
 	int unlocked = Unlock(hdc);
-	void *stringFormat = TextFormat(hdc, font, format);
+	void *stringFormat;
 	RectF layout = { (float)rect->left, (float)rect->top, (float)(rect->right - rect->left), (float)(rect->bottom - rect->top) };
 	RectF box = { 0, 0, 0, 0 };
 	void *brush;
+	if (!unlocked)
+		return 0;
+	stringFormat = TextFormat(hdc, font, format);
 	if (layout.width < 0)
 		layout.width = 0;
 	if (layout.height < 0)
@@ -286,6 +300,11 @@ static int DrawUtf16(void *hdc, const uint16_t *text, int length, RECT *rect, un
 		rect->bottom = rect->top + (int)ceilf(box.height);
 	} else {
 		GdipMeasureString(hdc, text, length, font, &layout, stringFormat, &box, NULL, NULL);
+		if (back) {
+			GdipCreateSolidFill(back, &brush);
+			GdipFillRectangleI(hdc, brush, (int)box.x, (int)box.y, (int)ceilf(box.width), (int)ceilf(box.height));
+			GdipDeleteBrush(brush);
+		}
 		GdipCreateSolidFill(argb, &brush);
 		GdipDrawString(hdc, text, length, font, &layout, stringFormat, brush);
 		GdipDeleteBrush(brush);
@@ -303,7 +322,8 @@ int DrawText(void *hdc, const char *text, int count, RECT *rect, unsigned int fo
 	if (!text || !rect)
 		return 0;
 	w = Utf16FromUtf8(text, count, &length);
-	height = DrawUtf16(hdc, w, length, rect, format, 0xFF000000u | ((dc->color & 0xFF) << 16) | (dc->color & 0xFF00) | ((dc->color >> 16) & 0xFF));
+	/* An opaque background mode fills behind the text in the default background colour, white. */
+	height = DrawUtf16(hdc, w, length, rect, format, 0xFF000000u | ((dc->color & 0xFF) << 16) | (dc->color & 0xFF00) | ((dc->color >> 16) & 0xFF), dc->bkMode == 2 /* OPAQUE */ ? 0xFFFFFFFFu : 0);
 	free(w);
 	return height;
 }
@@ -316,7 +336,7 @@ int GetTextExtentPoint32(void *hdc, const char *text, int count, int *size)
 	if (!text || !size)
 		return FALSE;
 	w = Utf16FromUtf8(text, count, &length);
-	DrawUtf16(hdc, w, length, &rect, DT_CALCRECT | DT_SINGLELINE | DT_NOPREFIX, 0);
+	DrawUtf16(hdc, w, length, &rect, DT_CALCRECT | DT_SINGLELINE | DT_NOPREFIX, 0, 0);
 	free(w);
 	size[0] = rect.right;
 	size[1] = rect.bottom;
@@ -329,18 +349,18 @@ typedef struct { int fIcon, xHotspot, yHotspot; void *hbmMask, *hbmColor; } ICON
 
 int GetIconInfo(void *icon, ICONINFO *info)
 {
+	int i;
 	if (!icon || !info || GdipCloneImage(icon, &info->hbmColor) != 0)
 		return FALSE;
+	for (i = 0; i < 16 && iconBitmaps[i]; i++)
+		;
+	if (i < 16)
+		iconBitmaps[i] = info->hbmColor;
 	info->fIcon = TRUE;
 	info->xHotspot = 0;
 	info->yHotspot = 0;
 	info->hbmMask = NULL;
 	return TRUE;
-}
-
-int DestroyIcon(void *icon)
-{
-	return icon && GdipDisposeImage(icon) == 0;
 }
 
 /* ---- Theme ---- */
@@ -493,7 +513,7 @@ int DrawThemeText(Theme *theme, void *hdc, int part, int state, const uint16_t *
 		return E_INVALIDARG;
 	r = *rect;
 	w = Utf16Copy(text, count, &length);
-	DrawUtf16(hdc, w, length, &r, flags, IsDisabledState(theme, part, state) ? GRAY_TEXT_COLOR : 0xFF000000u);
+	DrawUtf16(hdc, w, length, &r, flags, IsDisabledState(theme, part, state) ? GRAY_TEXT_COLOR : 0xFF000000u, 0);
 	free(w);
 	return S_OK;
 }
