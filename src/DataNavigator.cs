@@ -72,6 +72,8 @@ namespace LanteRia.Components.WindowsUI
 				{
 					components.Dispose();
 				}
+				// Detaches from the manager, which may live on.
+				this.CurrencyManager = null;
 			}
 			base.Dispose( disposing );
 		}
@@ -264,15 +266,16 @@ namespace LanteRia.Components.WindowsUI
 						this.currencyManager.PositionChanged += 
 							new EventHandler(this.currencyManager_PositionChanged);
 
+						// The limits are set first, so the new position fits. Maximum is the count,
+						// and the digit count that of the total, e.g. 250 records gives 3.
+						this.currentRecordNumberBox.Maximum = 
+							this.currencyManager.Count;
+						this.currentRecordNumberBox.MaxSignificantFigures = 
+							this.currencyManager.Count.ToString().Length;
 						// The box shows one-based numbers; with an empty list Position is -1, so
 						// the box shows 0.
 						this.currentRecordNumberBox.Value = 
 							this.currencyManager.Position + 1;
-						this.currentRecordNumberBox.Maximum = 
-							this.currencyManager.Count;
-						// Set to the digit count of the total, e.g. 250 records gives 3.
-						this.currentRecordNumberBox.MaxSignificantFigures = 
-							this.currencyManager.Count.ToString().Length;
 						this.totalRecordsLabel.Text = 
 							string.Format("of {0}", this.currencyManager.Count);
 					}
@@ -529,7 +532,8 @@ namespace LanteRia.Components.WindowsUI
 			CancelEventArgs cancelEventArgs = new CancelEventArgs();
 			this.OnBeforeRecordDeleted(cancelEventArgs);
 
-			if(!cancelEventArgs.Cancel)
+			// An empty list has no current record, Position -1, to remove.
+			if(!cancelEventArgs.Cancel && this.currencyManager.Position >= 0)
 			{
 				this.currencyManager.RemoveAt(
 					this.currencyManager.Position);
@@ -540,6 +544,8 @@ namespace LanteRia.Components.WindowsUI
 				this.currentRecordNumberBox.Maximum = 
 					this.currencyManager.Count;
 				this.currentRecordNumberBox.MaxSignificantFigures = this.currencyManager.Count.ToString().Length;
+				// Where the position stayed, no PositionChanged follows, so the buttons are set here.
+				this.currencyManager_PositionChanged(this, EventArgs.Empty);
 
 				this.OnAfterRecordDeleted(EventArgs.Empty);
 			}

@@ -1,10 +1,10 @@
 /*
  * Builds a scrolling column of row controls, one per item in the list that BindingContext resolves
  * from DataSource and DataMember. TemplateRow names the DataRepeaterRow type to create. DataBind
- * clears all children, creates and binds a row per item, adds an unbound row when the list is
- * writable, and ends with a small spacer. At run time, setting DataSource or DataMember, or a
- * MetaDataChanged from the CurrencyManager, rebuilds everything, while ItemChanged rebinds only
- * the row at the current position and PositionChanged repaints a small area of each row. In design
+ * clears and frees all children, creates and binds a row per item, adds an unbound row when the
+ * list is writable, and ends with a small spacer. At run time, setting DataSource or DataMember, or
+ * a MetaDataChanged from the CurrencyManager, rebuilds everything, while ItemChanged rebinds only
+ * the changed item's row and PositionChanged repaints a small area of each row. In design
  * mode no binding happens, and TemplateRow shows a single preview row instead.
  */
 using System;
@@ -23,6 +23,11 @@ namespace LanteRia.Components.WindowsUI
 	{
 		private object dataSource; // The data source. 
 		private string dataMember; // The clue into the data source.
+		/// <summary>
+		/// The CurrencyManager whose events DataBind subscribed to last; the next DataBind
+		/// unsubscribes from it first.
+		/// </summary>
+		private CurrencyManager currencyManager;
 
 		protected override CreateParams CreateParams
 		{
@@ -264,8 +269,22 @@ namespace LanteRia.Components.WindowsUI
 			// Turn off layout updates for this control until finished.
 			this.SuspendLayout();
 
-			// Remove any pre-existing rows:
+			// Remove any pre-existing rows, and free them:
+			Control[] oldControls = new Control[this.Controls.Count];
+			this.Controls.CopyTo(oldControls, 0);
 			this.Controls.Clear();
+			foreach (Control oldControl in oldControls)
+			{
+				oldControl.Dispose();
+			}
+
+			if (this.currencyManager != null)
+			{
+				this.currencyManager.PositionChanged -= new System.EventHandler(this.cm_PositionChanged);
+				this.currencyManager.ItemChanged -= new System.Windows.Forms.ItemChangedEventHandler(this.cm_ItemChanged);
+				this.currencyManager.MetaDataChanged -= new System.EventHandler(this.cm_MetaDataChanged);
+				this.currencyManager = null;
+			}
 
 			// Running y offset for stacking. With rows 24 pixels high and three items, rows sit at
 			// 0, 24 and 48, the blank row at 72 and the spacer at 96.
@@ -281,6 +300,7 @@ namespace LanteRia.Components.WindowsUI
 					this.BindingContext[this.dataSource,this.dataMember];
 
 				// Subscribe to the CurrencyManager events.
+				this.currencyManager = cm;
 				cm.PositionChanged += 
 					new System.EventHandler(this.cm_PositionChanged);
 				cm.ItemChanged += 
@@ -410,13 +430,13 @@ namespace LanteRia.Components.WindowsUI
 			{
 				CurrencyManager cm = (CurrencyManager)sender;
 
-				// Guard on the child count: for example, Position 2 needs at least three children,
-				// with rows being the first children in list order. An emptied list has Position -1
-				// and no row to bind.
-				if (cm.Position >= 0 && this.Controls.Count > cm.Position)
+				// The changed item's row is bound again. Guard on the child count: for example,
+				// index 2 needs at least three children, with rows being the first children in list
+				// order. An index of -1 names no item and no row to bind.
+				if (e.Index >= 0 && this.Controls.Count > e.Index)
 				{
 					DataRepeaterRow drt = 
-						(DataRepeaterRow)this.Controls[cm.Position];
+						(DataRepeaterRow)this.Controls[e.Index];
 					drt.DataBind();
 				}
 			}

@@ -55,7 +55,7 @@ namespace LanteRia.Components.WindowsUI
 			if (SelectTemplateForm.ShowDialog() == DialogResult.OK)
 			{
 				DataRepeater dataRepeater = (DataRepeater)Component;
-				MemberDescriptor propDescriptor = TypeDescriptor.GetProperties(this)["TemplateRow"];
+				MemberDescriptor propDescriptor = TypeDescriptor.GetProperties(dataRepeater)["TemplateRow"];
 				IDesignerHost host = (IDesignerHost)this.GetService(typeof(IDesignerHost));
 
 				if (host != null)
@@ -82,20 +82,25 @@ namespace LanteRia.Components.WindowsUI
 							{
 								throw;
 							}
+							SelectTemplateForm.Dispose();
 							return;
 						}
 
 						RaiseComponentChanged(propDescriptor, null, null);
+						transaction.Commit();
 					}
 					finally
 					{
-						if (transaction != null)
+						// A transaction that did not reach its commit, canceled or failed, is
+						// canceled.
+						if (transaction != null && !transaction.Committed)
 						{
-							transaction.Commit();
+							transaction.Cancel();
 						}
 					}
 				}
 			}
+			SelectTemplateForm.Dispose();
 		}
 	}
 }

@@ -331,7 +331,8 @@ namespace LanteRia.Components.WindowsUI
 			}
 			else
 			{
-				control.Text = dataValue.ToString();
+				// A null value shows as empty text.
+				control.Text = Convert.ToString(dataValue);
 			}
 		}
 
@@ -382,9 +383,10 @@ namespace LanteRia.Components.WindowsUI
 				cancelEditHandler = true;
 
 				// A new row has no list item to restore from, so aborting it removes the row
-				// instead.
+				// instead. The trailing new row stays, and takes edits again.
 				if (isNew)
 				{
+					cancelEditHandler = false;
 					Delete();
 					return;
 				}

@@ -52,6 +52,25 @@ namespace LanteRia.Components.WindowsUI.Tests
 		}
 
 		[Fact]
+		public void AnotherManagerShowsItsPositionAndAnEmptyListDeletesNothing()
+		{
+			DataNavigator navigator = new DataNavigator();
+			using (Host host = new Host(navigator))
+			{
+				navigator.CurrencyManager = (CurrencyManager)host.Form.BindingContext[People(3)];
+				CurrencyManager twelve = (CurrencyManager)host.Form.BindingContext[People(12)];
+				twelve.Position = 10;
+				navigator.CurrencyManager = twelve;
+				Assert.Equal("11", Host.Child(navigator, "currentRecordNumberBox").Text);
+
+				DataTable empty = People(0);
+				navigator.CurrencyManager = (CurrencyManager)host.Form.BindingContext[empty];
+				Button(navigator, "deleteRecordThemedButton").PerformClick();
+				Assert.Equal(0, empty.Rows.Count);
+			}
+		}
+
+		[Fact]
 		public void TheNumberBoxMovesOnLeavingWithinTheList()
 		{
 			DataNavigator navigator = new DataNavigator();

@@ -48,6 +48,11 @@ namespace LanteRia.Components.WindowsUI.Tests
 			this.ProcessDialogKey(key);
 		}
 
+		public void StartEdit()
+		{
+			this.Edit();
+		}
+
 		public bool Flag(string name)
 		{
 			return (bool)typeof(DataRepeaterRow).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(this);
@@ -183,6 +188,15 @@ namespace LanteRia.Components.WindowsUI.Tests
 				Assert.True(row.Flag("isEditing"));
 				row.Press(Keys.Escape);
 				Assert.Equal(2, row.KindBox.SelectedValue);
+
+				// The trailing blank row stays, and typing edits it again.
+				PersonRow blank = Row(repeater, 3);
+				blank.NameBox.Focus();
+				blank.StartEdit();
+				blank.Press(Keys.Escape);
+				Assert.Same(blank, Row(repeater, 3));
+				blank.NameBox.Text = "Dee";
+				Assert.True(blank.Flag("isEditing"));
 			}
 		}
 
@@ -343,7 +357,7 @@ namespace LanteRia.Components.WindowsUI.Tests
 			using (Host host = Shown(table, out repeater))
 			{
 				CurrencyManager manager = (CurrencyManager)host.Form.BindingContext[table];
-				manager.Position = 1;
+				manager.Position = 0;
 				table.Rows[1]["Name"] = "Bea";
 				// Mono's CurrencyManager leaves this ItemChanged out, so it is raised as .NET's
 				// CurrencyManager raises it for a changed item.
@@ -352,11 +366,27 @@ namespace LanteRia.Components.WindowsUI.Tests
 
 				table.Rows.Add("Dan", false, 1, DateTime.Today);
 				Assert.Equal(5, repeater.Controls.Count);
+				int rebuilds = 0;
+				repeater.DataSourceChanged += delegate { rebuilds++; };
+				Control old = repeater.Controls[0];
 				table.Columns.Add("Note", typeof(string));
 				Assert.Equal(6, repeater.Controls.Count);
 				Assert.Equal("Dan", Row(repeater, 3).NameBox.Text);
+				Assert.True(old.IsDisposed);
+				table.Columns.Add("Memo", typeof(string));
+				Assert.Equal(2, rebuilds);
 
 				Assert.Throws<ApplicationException>(delegate { repeater.DataSource = 42; });
+			}
+		}
+
+		[Fact]
+		public void AnItemWithoutAValueShowsEmptyText()
+		{
+			DataRepeater repeater;
+			using (Host host = Shown(new BindingList<Task>(new List<Task>(new[] { new Task(0, "Plan"), new Task(1, null) })), out repeater))
+			{
+				Assert.Equal("", Row(repeater, 1).NameBox.Text);
 			}
 		}
 
