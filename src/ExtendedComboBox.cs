@@ -264,14 +264,15 @@ namespace LanteRia.Components.WindowsUI
 			}
 			set
 			{
-                // Tags are compared with == on object, which compares references. The first
-                // matching item is selected, and if nothing matches the selection is unchanged.
+                // Tags are compared with Equals, so a boxed value such as a KnownColor matches an
+                // equal one. The first matching item is selected, and if nothing matches the
+                // selection is unchanged.
                 // The base setter is used only when the extended collection is empty.
                 if (extendedComboBoxItems.Count > 0)
                 {
                     foreach (ExtendedComboBoxItem item in this.extendedComboBoxItems)
                     {
-                        if (item.Tag == value)
+                        if (object.Equals(item.Tag, value))
                         {
                             this.SelectedItem = item;
                             return;
@@ -417,6 +418,7 @@ namespace LanteRia.Components.WindowsUI
             {
                 Brush br = new SolidBrush(SystemColors.Control);
                 e.Graphics.FillRectangle(br, e.Bounds.X, e.Bounds.Y, e.Bounds.Width, e.Bounds.Height);
+                br.Dispose();
             }
 
             e.DrawFocusRectangle();
@@ -426,13 +428,13 @@ namespace LanteRia.Components.WindowsUI
                 object item = this.Items[e.Index];
                 string itemText;
                 int imageIndex = -1;
-                // For a DataRowView, the text comes from the second column (index 1). An image is
-                // drawn only if an "ImageIndex" column exists and holds an int, so DBNull means no
-                // image.
+                // For a DataRowView, the text is that of its DisplayMember, as the list shows it.
+                // An image is drawn only if an "ImageIndex" column exists and holds an int, so
+                // DBNull means no image.
                 if (item is DataRowView)
                 {
                     DataRowView rowView = (DataRowView)this.Items[e.Index];
-                    itemText = rowView[1].ToString();
+                    itemText = this.GetItemText(rowView);
                     if (rowView.DataView.Table.Columns.Contains("ImageIndex"))
                         if (rowView["ImageIndex"] is int)
                             imageIndex = (int)rowView["ImageIndex"];
@@ -466,8 +468,9 @@ namespace LanteRia.Components.WindowsUI
                     }
                 }
 
-                // -1 means no image, and indices past the end of the list are also skipped.
-                if (imageIndex > -1 && imageIndex < imageList.Images.Count)
+                // -1 means no image, and indices past the end of the list, or without a list, are
+                // also skipped.
+                if (imageIndex > -1 && imageList != null && imageIndex < imageList.Images.Count)
                 {
                     if (this.Enabled)
                     {

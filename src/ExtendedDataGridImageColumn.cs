@@ -74,18 +74,18 @@ namespace LanteRia.Components.WindowsUI {
 
 		/// <summary>
 		/// Adds two pixels of padding to the image height, so 16-pixel images give rows at least 18
-		/// pixels tall.
+		/// pixels tall. Before an ImageList is set, there is no image to make room for.
 		/// </summary>
 		protected override int GetMinimumHeight() {
-			return imageList.ImageSize.Height + 2;
+			return (imageList == null ? 0 : imageList.ImageSize.Height) + 2;
 		}
 
 		protected override int GetPreferredHeight(Graphics g, object value) {
-			return imageList.ImageSize.Height + 2;
+			return (imageList == null ? 0 : imageList.ImageSize.Height) + 2;
 		}
 
 		protected override Size GetPreferredSize(Graphics g, object value) {
-			return new Size(imageList.ImageSize.Width, imageList.ImageSize.Height+2);
+			return (imageList == null) ? new Size(0, 2) : new Size(imageList.ImageSize.Width, imageList.ImageSize.Height+2);
 		}
 
     
@@ -123,6 +123,7 @@ namespace LanteRia.Components.WindowsUI {
 			// was passed in.
 			SolidBrush bluebrush = new SolidBrush(System.Drawing.Color.White);
 			g.FillRectangle(bluebrush, bounds);
+			bluebrush.Dispose();
 			
 			// With no list or an empty list, the cell stays blank white.
 			if (imageList!=null && imageList.Images.Count>0) {
@@ -138,9 +139,9 @@ namespace LanteRia.Components.WindowsUI {
 				// otherwise, use val as an index
 				// into the image list
 				int imgIndex = (int) val;
-				// An index past the end falls back to the first image. For a list of 3 images, a
-				// value of 5 draws image 0.
-				if (imageList.Images.Count <= imgIndex) imgIndex = 0;
+				// An index outside the list falls back to the first image. For a list of 3 images,
+				// a value of 5 or -1 draws image 0.
+				if (imgIndex < 0 || imageList.Images.Count <= imgIndex) imgIndex = 0;
 				Image img = imageList.Images[imgIndex];
 
 

@@ -34,6 +34,11 @@ namespace LanteRia.Components.WindowsUI
 		private SortOrder sortOrder = SortOrder.None;
 		private object dataSource = null;
 		/// <summary>
+		/// The CurrencyManager that DataBind subscribed to last; a bind to another one
+		/// unsubscribes from it.
+		/// </summary>
+		private CurrencyManager currencyManager = null;
+		/// <summary>
 		/// The control's own column list, which hides base.Columns; columns_Invalidate mirrors it
 		/// into the base list in the same order.
 		/// </summary>
@@ -502,7 +507,13 @@ namespace LanteRia.Components.WindowsUI
 				CurrencyManager cm = (CurrencyManager) BindingContext[dataSource, dataMember];
 		
 				// Removing each handler before adding it means repeated binds leave exactly one
-				// subscription per manager.
+				// subscription per manager, and the manager bound before is left.
+				if (this.currencyManager != null && this.currencyManager != cm)
+				{
+					this.currencyManager.ItemChanged -= new System.Windows.Forms.ItemChangedEventHandler(this.cm_ItemChanged);
+					this.currencyManager.MetaDataChanged -= new System.EventHandler(this.cm_MetaDataChanged);
+				}
+				this.currencyManager = cm;
 				cm.ItemChanged -= new System.Windows.Forms.ItemChangedEventHandler(this.cm_ItemChanged);	
 				cm.ItemChanged += new System.Windows.Forms.ItemChangedEventHandler(this.cm_ItemChanged);	
 				cm.MetaDataChanged -= new System.EventHandler(this.cm_MetaDataChanged);	
@@ -587,8 +598,9 @@ namespace LanteRia.Components.WindowsUI
 							{
 								// With defined columns, column 0 fills the row text and each later
 								// column fills a subitem by position, read through its
-								// MappingName.
-								lvi.Text = GetFormattedText(0, dataItem);
+								// MappingName. Without columns, the rows stay without text.
+								if (this.Columns.Count > 0)
+									lvi.Text = GetFormattedText(0, dataItem);
 
 								foreach(PropertyDescriptor pd in pdc)
 								{
@@ -620,8 +632,9 @@ namespace LanteRia.Components.WindowsUI
 						}
 					}			
 
-					// Widths are fitted only when the columns were generated here.
-					if (autoGenerateColumns)
+					// Widths are fitted when the columns were generated here, or AutoSizeColumns is
+					// set.
+					if (autoGenerateColumns || autoSizeColumns)
 						SetColumnWidths();
 
 					this.EndUpdate();

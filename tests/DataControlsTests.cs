@@ -8,6 +8,17 @@ namespace LanteRia.Components.WindowsUI.Tests
 {
 	public class DataControlsTests
 	{
+		/// <summary>
+		/// Asks the column for the row height, as a grid's layout does.
+		/// </summary>
+		private class MeasuredImageColumn : ExtendedDataGridImageColumn
+		{
+			public int MinimumHeight()
+			{
+				return this.GetMinimumHeight();
+			}
+		}
+
 		private class PaintedPanel : Panel
 		{
 			public void PaintNow()
@@ -71,7 +82,7 @@ namespace LanteRia.Components.WindowsUI.Tests
 			images.Images.Add(Solid(Color.Red, 16));
 			images.Images.Add(Solid(Color.Blue, 16));
 			ExtendedDataGridImageColumn column;
-			DataGrid grid = ImageGrid(images, 60, out column, 1, 5, DBNull.Value);
+			DataGrid grid = ImageGrid(images, 60, out column, 1, 5, DBNull.Value, -1);
 			column.Alignment = alignment;
 			column.ReadOnly = false;
 			using (new Host(grid))
@@ -88,6 +99,7 @@ namespace LanteRia.Components.WindowsUI.Tests
 				Assert.Equal(Color.Blue.ToArgb(), drawn.GetPixel(blue.X + x, blue.Y + 8).ToArgb());
 				Assert.True(IsRed(drawn.GetPixel(pastTheList.X + x, pastTheList.Y + 8)));
 				Assert.Equal(Color.White.ToArgb(), drawn.GetPixel(none.X + x, none.Y + 8).ToArgb());
+				Assert.True(IsRed(drawn.GetPixel(grid.GetCellBounds(3, 0).X + x, grid.GetCellBounds(3, 0).Y + 8)));
 				Assert.Equal(Color.White.ToArgb(), drawn.GetPixel(blue.X + (x + 30) % 60, blue.Y + 8).ToArgb());
 			}
 		}
@@ -100,6 +112,10 @@ namespace LanteRia.Components.WindowsUI.Tests
 			images.Images.Add(Solid(Color.Red, 64));
 			ExtendedDataGridImageColumn column;
 			DataGrid grid = ImageGrid(images, 30, out column, 0);
+			MeasuredImageColumn measured = new MeasuredImageColumn();
+			Assert.Equal(2, measured.MinimumHeight());
+			measured.ImageList = images;
+			Assert.Equal(66, measured.MinimumHeight());
 			using (new Host(grid))
 			{
 				grid.DataSource = grid.Tag;

@@ -71,6 +71,9 @@ namespace LanteRia.Components.WindowsUI.Tests
 				comboBox.ExtendedComboBoxItems.Add(bold);
 				Assert.Equal(3, comboBox.Items.Count);
 				Assert.Same(bold, comboBox.Items[2]);
+				// Owner drawing for the fonts alone draws no image.
+				comboBox.DrawMode = DrawMode.OwnerDrawFixed;
+				Assert.False(HasImage(comboBox.Draw(0)));
 
 				comboBox.ImageList = RedSquare();
 				Assert.Equal(DrawMode.OwnerDrawFixed, ((ComboBox)comboBox).DrawMode);
@@ -89,20 +92,28 @@ namespace LanteRia.Components.WindowsUI.Tests
 		public void BoundRowsAndObjectsGiveTheirImageIndex()
 		{
 			DataTable table = new DataTable();
-			table.Columns.Add("Id", typeof(int));
 			table.Columns.Add("Name", typeof(string));
+			table.Columns.Add("Id", typeof(int));
 			table.Columns.Add("ImageIndex", typeof(int));
-			table.Rows.Add(1, "Apple", 0);
-			table.Rows.Add(2, "Pear", System.DBNull.Value);
+			table.Rows.Add("Apple", 1, 0);
+			table.Rows.Add("Pear", 2, System.DBNull.Value);
 			DrawnComboBox rows = new DrawnComboBox();
 			DrawnComboBox objects = new DrawnComboBox();
+			DrawnComboBox texts = new DrawnComboBox();
 			objects.Top = 30;
-			using (new Host(rows, objects))
+			texts.Top = 60;
+			using (new Host(rows, objects, texts))
 			{
+				rows.DisplayMember = "Name";
 				rows.DataSource = table;
 				rows.ImageList = RedSquare();
 				Assert.True(HasImage(rows.Draw(0)));
 				Assert.False(HasImage(rows.Draw(1)));
+				// A row shows the text of its DisplayMember.
+				texts.Items.Add("Apple");
+				texts.ImageList = RedSquare();
+				Rectangle text = new Rectangle(18, 0, 100, 16);
+				Assert.Equal(Host.Dark(texts.Draw(0), text), Host.Dark(rows.Draw(0), text));
 
 				objects.Items.Add(new Fruit(0));
 				objects.Items.Add(new Fruit(-1));
@@ -196,6 +207,9 @@ namespace LanteRia.Components.WindowsUI.Tests
 				items.SelectedValue = red;
 				Assert.Same(first, items.SelectedItem);
 				Assert.Same(red, items.SelectedValue);
+				second.Tag = KnownColor.Blue;
+				items.SelectedValue = KnownColor.Blue;
+				Assert.Same(second, items.SelectedItem);
 
 				bound.DisplayMember = "Name";
 				bound.ValueMember = "Id";

@@ -140,6 +140,17 @@ namespace LanteRia.Components.WindowsUI.Tests
 		}
 
 		[Fact]
+		public void WithoutColumnsTheRowsAreBoundWithoutText()
+		{
+			ClickableListView listView = new ClickableListView();
+			using (new Host(listView))
+			{
+				listView.DataSource = Prices();
+				Assert.Equal(3, listView.Items.Count);
+			}
+		}
+
+		[Fact]
 		public void ResetsAndMetadataChangesRebind()
 		{
 			DataTable table = Prices();
