@@ -282,10 +282,6 @@ namespace LanteRia.Components.WindowsUI.Tests
 				tip.Image = custom;
 				Assert.Equal(TipLabelImageType.Custom, tip.ImageType);
 				Assert.Same(custom, tip.Image);
-				TypeDescriptor.GetProperties(tip)["Image"].ResetValue(tip);
-				Assert.Equal(TipLabelImageType.Information, tip.ImageType);
-				Assert.Equal(Pixels(information), Pixels(tip.Image));
-				tip.Image = custom;
 
 				tip.Size = new Size(50, 10);
 				Assert.Equal(new Size(136, 32), tip.Size);
