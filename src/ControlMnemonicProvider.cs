@@ -172,9 +172,9 @@ namespace LanteRia.Components.WindowsUI
         /// <summary>
         /// Recursively visits every descendant. For each dynamic key recorded for that control,
         /// it removes the ampersand of the first "&amp;" plus key match found in the lower-cased
-        /// text, so other texts keep their ampersands. Example: "S&amp;end" lowers to "s&amp;end", "&amp;e" is found at position 1, and
-        /// removing that one character restores "Send". The search runs on lower-cased text because
-        /// the keys were stored lower-cased.
+        /// text, so other texts keep their ampersands. Example: "S&amp;end" lowers to
+        /// "s&amp;end", "&amp;e" is found at position 1, and removing that one character restores
+        /// "Send". The search runs on lower-cased text because the keys were stored lower-cased.
         /// </summary>
         private void ClearDynamicMnemonics(Control parentControl)
 		{

@@ -138,8 +138,8 @@ namespace LanteRia.Components.WindowsUI
                 {
                     components.Dispose();
                 }
-				// The menu is made outside components, so it is disposed here.
-				this.contextMenu.Dispose();
+                // The menu is made outside components, so it is disposed here.
+                this.contextMenu.Dispose();
             }
             base.Dispose( disposing );
         }
