@@ -455,6 +455,7 @@ namespace LanteRia.Components.WindowsUI.Example
 			// fruitsListView
 			// 
 			this.fruitsListView.AutoGenerateColumns = true;
+			this.fruitsListView.AutoSizeColumns = true;
 			this.fruitsListView.Location = new System.Drawing.Point(346, 8);
 			this.fruitsListView.Name = "fruitsListView";
 			this.fruitsListView.Size = new System.Drawing.Size(240, 140);

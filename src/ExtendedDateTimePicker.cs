@@ -169,9 +169,17 @@ public new bool Checked {
       				CheckedChanged(this,e);
 		}
 		
+		/// <summary>
+		/// The parent that OnParentChanged hooked last; a move to another parent unhooks it.
+		/// </summary>
+		Control paintParent = null;
+		
 		protected override void OnParentChanged(EventArgs e) {
    			base.OnParentChanged(e);
 			
+			if (this.paintParent != null)
+      				this.paintParent.Paint -= new PaintEventHandler(this.Parent_Paint);
+			this.paintParent = this.Parent;
 			if (this.Parent != null)
       				this.Parent.Paint += new PaintEventHandler(this.Parent_Paint) ;
 		}
@@ -208,9 +216,8 @@ public new bool Checked {
 		private void Parent_Paint(object sender, PaintEventArgs e) {
    			this.ResetFocus();
    			// Removing the handler makes this run only once. A new delegate over the same method
-   			// and target removes the one added in OnParentChanged, from the control that painted,
-   			// which need no longer be the parent.
-   			((Control)sender).Paint -= new PaintEventHandler(this.Parent_Paint);
+   			// and target removes the one added in OnParentChanged.
+   			this.Parent.Paint -= new PaintEventHandler(this.Parent_Paint);
 		}
 	}
 }

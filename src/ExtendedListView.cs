@@ -632,9 +632,8 @@ namespace LanteRia.Components.WindowsUI
 						}
 					}			
 
-					// Widths are fitted when the columns were generated here, or AutoSizeColumns is
-					// set.
-					if (autoGenerateColumns || autoSizeColumns)
+					// Widths are fitted only when AutoSizeColumns is set.
+					if (autoSizeColumns)
 						SetColumnWidths();
 
 					this.EndUpdate();

@@ -786,8 +786,13 @@ namespace LanteRia.Components.WindowsUI
 				{
 					number = decimal.Parse(text);
 				}
-				// A sign or a fraction stands only where its flag allows it, as for typed keys.
+				// A sign or a fraction stands only where its flag allows it, as for typed keys, and
+				// so does the symbol, as in "-0" or "2.0", unless a Format writes it for the number.
 				if ((number < 0 && !this.allowNegativeSign) || (number != decimal.Truncate(number) && !this.allowDecimalSeparator))
+				{
+					return false;
+				}
+				if ((string.IsNullOrEmpty(this.format) || text != number.ToString(this.format)) && ((text.IndexOf(this.negativeSign) > -1 && !this.allowNegativeSign) || (text.IndexOf(this.decimalSeparator) > -1 && !this.allowDecimalSeparator)))
 				{
 					return false;
 				}

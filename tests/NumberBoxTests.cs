@@ -143,6 +143,11 @@ namespace LanteRia.Components.WindowsUI.Tests
 				Assert.Equal("0", plain.Text);
 				plain.Text = "1.5";
 				Assert.Equal("0", plain.Text);
+				// So is the symbol itself where the value is whole.
+				plain.Text = "2.0";
+				Assert.Equal("0", plain.Text);
+				plain.Text = "-0";
+				Assert.Equal("0", plain.Text);
 				plain.Format = "N2";
 				plain.Value = 1234;
 				Assert.Equal("1,234.00", plain.Text);
