@@ -178,9 +178,9 @@ namespace LanteRia.Components.WindowsUI
 			{
 				// Updating a live tool needs the control's handle, the top-level window's handle
 				// and runtime mode.
-				bool hanldesAreCreated = control.IsHandleCreated && TopLevelControl != null && TopLevelControl.IsHandleCreated;
+				bool handlesAreCreated = control.IsHandleCreated && TopLevelControl != null && TopLevelControl.IsHandleCreated;
 
-				if (hasAdvToolTip && !noCaption && hanldesAreCreated && !DesignMode)
+				if (hasAdvToolTip && !noCaption && handlesAreCreated && !DesignMode)
 				{
 					HandleRef hwndTip = new HandleRef(this, Handle);
 					TOOLINFO ti = GetTOOLINFO(control, caption);
@@ -676,8 +676,6 @@ namespace LanteRia.Components.WindowsUI
 					}
 
 				}
-
-				topLevelControl = topLevelControl;
 
 				if (topLevelControl == null) 
 				{

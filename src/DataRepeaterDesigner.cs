@@ -46,13 +46,13 @@ namespace LanteRia.Components.WindowsUI
 
 		private void dataRepeater_SelectTemplates(Object sender, EventArgs e)
 		{
-			SelectDataRepeaterRowTemplateForm SelectTemplateForm = new SelectDataRepeaterRowTemplateForm();
+			SelectDataRepeaterRowTemplateForm selectTemplateForm = new SelectDataRepeaterRowTemplateForm();
 
 			ProjectItem projectItem = (ProjectItem)this.GetService(typeof(ProjectItem));
 
-			SelectTemplateForm.DataRepeaterRows = DesignerHelpers.GetDataRepeaterClasses(projectItem);
+			selectTemplateForm.DataRepeaterRows = DesignerHelpers.GetDataRepeaterClasses(projectItem);
 
-			if (SelectTemplateForm.ShowDialog() == DialogResult.OK)
+			if (selectTemplateForm.ShowDialog() == DialogResult.OK)
 			{
 				DataRepeater dataRepeater = (DataRepeater)Component;
 				MemberDescriptor propDescriptor = TypeDescriptor.GetProperties(dataRepeater)["TemplateRow"];
@@ -74,7 +74,7 @@ namespace LanteRia.Components.WindowsUI
 							// any other exception propagates.
 							RaiseComponentChanging(propDescriptor);
 
-							dataRepeater.TemplateRow = SelectTemplateForm.TemplateRow;
+							dataRepeater.TemplateRow = selectTemplateForm.TemplateRow;
 						}
 						catch (CheckoutException canceledException)
 						{
@@ -82,7 +82,7 @@ namespace LanteRia.Components.WindowsUI
 							{
 								throw;
 							}
-							SelectTemplateForm.Dispose();
+							selectTemplateForm.Dispose();
 							return;
 						}
 
@@ -100,7 +100,7 @@ namespace LanteRia.Components.WindowsUI
 					}
 				}
 			}
-			SelectTemplateForm.Dispose();
+			selectTemplateForm.Dispose();
 		}
 	}
 }

@@ -166,15 +166,15 @@ namespace LanteRia.Components.WindowsUI
                 if (this.DataSource != null)
                 {
                     // gets the window that handles the actual edit control within the combobox
-                    HandleRef HwndCombo = GetEditHandle();
+                    HandleRef hwndEdit = GetEditHandle();
 
                     // without an edit window to read, the text that the box holds is its contents
-                    if (HwndCombo.Handle == IntPtr.Zero)
+                    if (hwndEdit.Handle == IntPtr.Zero)
                         return base.Text;
 
                     // create a .Net StringBuilder to receive the text from the combobox
                     StringBuilder acText = new StringBuilder(256);
-                    NativeMethods.GetWindowText(HwndCombo, acText, 256);
+                    NativeMethods.GetWindowText(hwndEdit, acText, 256);
 
                     return acText.ToString();
                 }
@@ -536,9 +536,9 @@ namespace LanteRia.Components.WindowsUI
                     // DrawText, the previous font is selected back, and only then is the new font
                     // deleted, because it is no longer in use.
                     hObj = new HandleRef(lFont, lFont.ToHfont());
-                    IntPtr hatOld = NativeMethods.SelectObject(hdc, hObj);
+                    IntPtr hOld = NativeMethods.SelectObject(hdc, hObj);
                     NativeMethods.DrawText(hdc, itemText, itemText.Length, ref rect, (NativeMethods.DT_SINGLELINE | NativeMethods.DT_LEFT));
-                    HandleRef hOldObj = new HandleRef(lFont, hatOld);
+                    HandleRef hOldObj = new HandleRef(lFont, hOld);
                     NativeMethods.SelectObject(hdc, hOldObj);
                     NativeMethods.DeleteObject(hObj);
                 }

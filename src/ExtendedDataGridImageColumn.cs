@@ -121,9 +121,9 @@ namespace LanteRia.Components.WindowsUI {
 			
 			// The cell is always cleared to white before any image is drawn, whatever backBrush
 			// was passed in.
-			SolidBrush bluebrush = new SolidBrush(System.Drawing.Color.White);
-			g.FillRectangle(bluebrush, bounds);
-			bluebrush.Dispose();
+			SolidBrush whiteBrush = new SolidBrush(System.Drawing.Color.White);
+			g.FillRectangle(whiteBrush, bounds);
+			whiteBrush.Dispose();
 			
 			// With no list or an empty list, the cell stays blank white.
 			if (imageList!=null && imageList.Images.Count>0) {

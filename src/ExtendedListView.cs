@@ -682,7 +682,7 @@ namespace LanteRia.Components.WindowsUI
 
 				// Mono's Windows Forms erases the background within WM_PAINT and sends no
 				// WM_ERASEBKGND, so the label follows the rows on either.
-				case NativeMethods.WM_Paint:
+				case NativeMethods.WM_PAINT:
 				case NativeMethods.WM_ERASEBKGND:
 					WmEraseBackground();
 					break;

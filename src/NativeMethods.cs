@@ -21,7 +21,7 @@ namespace LanteRia.Components.WindowsUI
 		private NativeMethods() {}
 
 		#region Constants
-		public const int WM_Paint = 0x000F;
+		public const int WM_PAINT = 0x000F;
 		public const int WM_ERASEBKGND = 0x0014;
 		public const int WM_THEMECHANGED = 0x031A;
 		public const int WS_POPUP = unchecked((int)0x80000000);

@@ -108,8 +108,8 @@ namespace LanteRia.Components.WindowsUI
 			{
 				if (hTheme != IntPtr.Zero)
 				{
-					HandleRef hWnd = new HandleRef(this, hTheme);
-					NativeMethods.CloseThemeData(hWnd);
+					HandleRef themeHandleRef = new HandleRef(this, hTheme);
+					NativeMethods.CloseThemeData(themeHandleRef);
 				}
 				if (components != null)
 				{
@@ -369,7 +369,7 @@ namespace LanteRia.Components.WindowsUI
 				// Builds the text the box would hold after the paste by replacing the selection
 				// with the clipboard text. For example, with text 12, the cursor at 1 and nothing
 				// selected, pasting 5 gives 152.
-				string temp = base.Text.Substring(0, editControl.SelectionStart) + (string)(dataObject.GetData(DataFormats.Text)) + base.Text.Substring(editControl.SelectionStart + editControl.SelectionLength);
+				string newText = base.Text.Substring(0, editControl.SelectionStart) + (string)(dataObject.GetData(DataFormats.Text)) + base.Text.Substring(editControl.SelectionStart + editControl.SelectionLength);
 				try
 				{
 					// In hexadecimal mode the candidate must parse as a hexadecimal integer, with
@@ -377,15 +377,15 @@ namespace LanteRia.Components.WindowsUI
 					// overflow error leaves result false.
 					if (this.Hexadecimal)
 					{
-						Convert.ToInt32(temp, 16);
+						Convert.ToInt32(newText, 16);
 					}
 					else if (base.DecimalPlaces > 0)
 					{
-						Convert.ToDecimal(temp);
+						Convert.ToDecimal(newText);
 					}
 					else
 					{
-						Convert.ToInt32(temp);
+						Convert.ToInt32(newText);
 					}
 					result = true;
 				}
@@ -429,7 +429,7 @@ namespace LanteRia.Components.WindowsUI
 			{
 				// Reading base.Value makes the base class parse the typed text. The result is
 				// dropped and parse errors are swallowed, so leaving the box never throws.
-				decimal value2 = base.Value;
+				decimal parsedValue = base.Value;
 			}
 			catch (System.FormatException){}
 			catch (System.OverflowException){}

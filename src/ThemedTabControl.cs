@@ -138,7 +138,7 @@ namespace LanteRia.Components.WindowsUI
 
 			// Runs after the base has handled the message, and only for paint messages while the
 			// flag is still clear.
-			if(m.Msg == NativeMethods.WM_Paint && !this.hasSetImageList)
+			if(m.Msg == NativeMethods.WM_PAINT && !this.hasSetImageList)
 			{
 				// The list is sent only when the selected tab actually shows an image; otherwise
 				// the check repeats on each later paint.

@@ -41,8 +41,8 @@ namespace LanteRia.Components.WindowsUI
 			{
 				if (hTheme != IntPtr.Zero)
 				{
-					HandleRef hWnd = new HandleRef(this, hTheme);
-					NativeMethods.CloseThemeData(hWnd);
+					HandleRef themeHandleRef = new HandleRef(this, hTheme);
+					NativeMethods.CloseThemeData(themeHandleRef);
 				}
 
 				if (components != null)
@@ -72,8 +72,8 @@ namespace LanteRia.Components.WindowsUI
 			{
 				if (ThemeHelpers.IsCompatibleOS() && ThemeHelpers.IsApplicationThemed() && hTheme == IntPtr.Zero)
 				{
-					HandleRef hwnd2 = new HandleRef(this, base.Handle);
-					hTheme = NativeMethods.OpenThemeData(hwnd2, "Tab");
+					HandleRef hwndHandleRef = new HandleRef(this, base.Handle);
+					hTheme = NativeMethods.OpenThemeData(hwndHandleRef, "Tab");
 				}
 
 				// Also covers an unthemed application: the handle stays zero and the page paints
@@ -88,12 +88,12 @@ namespace LanteRia.Components.WindowsUI
 				// passed as the clip. Both go as left, top, right, bottom.
 				Rectangle panelRect = new Rectangle(this.DisplayRectangle.Left, this.DisplayRectangle.Top, this.DisplayRectangle.Right, this.DisplayRectangle.Bottom);
 				Rectangle visibleRect = new Rectangle((int)e.Graphics.VisibleClipBounds.Left,(int)e.Graphics.VisibleClipBounds.Top,(int)e.Graphics.VisibleClipBounds.Right,(int)e.Graphics.VisibleClipBounds.Bottom);
-				HandleRef tThemeRef = new HandleRef(this, hTheme);
+				HandleRef themeHandleRef = new HandleRef(this, hTheme);
 
 				IntPtr hdc = e.Graphics.GetHdc();
-				HandleRef graphicsRef = new HandleRef(e.Graphics, hdc);
+				HandleRef hdcHandleRef = new HandleRef(e.Graphics, hdc);
 				// Part 10 of the Tab theme is the tab body.
-				NativeMethods.DrawThemeBackground(tThemeRef, graphicsRef, 10, 0, ref panelRect, ref visibleRect);
+				NativeMethods.DrawThemeBackground(themeHandleRef, hdcHandleRef, 10, 0, ref panelRect, ref visibleRect);
 				e.Graphics.ReleaseHdc(hdc);
 			}
 			else
