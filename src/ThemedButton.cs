@@ -106,8 +106,8 @@ namespace LanteRia.Components.WindowsUI
 			{
 				if (hTheme != IntPtr.Zero) 
 				{
-					HandleRef hTheme = new HandleRef(this, this.hTheme);
-					NativeMethods.CloseThemeData(hTheme);
+					HandleRef themeHandleRef = new HandleRef(this, this.hTheme);
+					NativeMethods.CloseThemeData(themeHandleRef);
 				}
 
 				if(components != null)
@@ -387,10 +387,10 @@ namespace LanteRia.Components.WindowsUI
 
 			// Fills the interior, inset one pixel from the edge, with the nearest solid Control
 			// color the device can show.
-			SolidBrush erasePen = new SolidBrush(g.GetNearestColor(SystemColors.Control));
+			SolidBrush eraseBrush = new SolidBrush(g.GetNearestColor(SystemColors.Control));
 
-			g.FillRectangle(erasePen, bounds.X + 1, bounds.Y + 1, bounds.Width - 3, bounds.Height - 3);
-			erasePen.Dispose();
+			g.FillRectangle(eraseBrush, bounds.X + 1, bounds.Y + 1, bounds.Width - 3, bounds.Height - 3);
+			eraseBrush.Dispose();
 
 			if (isFocused) 
 			{
@@ -477,7 +477,7 @@ namespace LanteRia.Components.WindowsUI
 					break;
 			}
 
-			flags |= 272;
+			flags |= NativeMethods.DT_WORDBREAK | NativeMethods.DT_NOCLIP;
 
 			// When ShowKeyboardCues is false, HidePrefix is added so mnemonic underlines are not
 			// shown.
@@ -715,8 +715,8 @@ namespace LanteRia.Components.WindowsUI
 			// or stay on classic drawing if theming is now off.
 			if (hTheme != IntPtr.Zero) 
 			{
-				HandleRef hTheme = new HandleRef(this, this.hTheme);
-				NativeMethods.CloseThemeData(hTheme);
+				HandleRef themeHandleRef = new HandleRef(this, this.hTheme);
+				NativeMethods.CloseThemeData(themeHandleRef);
 				this.hTheme = IntPtr.Zero;
 			}
 			this.Invalidate();

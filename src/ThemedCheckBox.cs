@@ -101,8 +101,8 @@ namespace LanteRia.Components.WindowsUI
 				// The handle is non-zero only after a themed paint succeeded in opening it.
 				if (this.hTheme != IntPtr.Zero) 
 				{
-					HandleRef hwndHandleRef = new HandleRef(this, hTheme);
-					NativeMethods.CloseThemeData(hwndHandleRef);
+					HandleRef themeHandleRef = new HandleRef(this, hTheme);
+					NativeMethods.CloseThemeData(themeHandleRef);
 				}
 
 				if(components != null)
@@ -133,11 +133,11 @@ namespace LanteRia.Components.WindowsUI
 			if ((ThemeHelpers.IsCompatibleOS()) && (ThemeHelpers.IsApplicationThemed())) 
 			{ 
 				IntPtr hdc = e.Graphics.GetHdc();
-				HandleRef hReDC = new HandleRef(e.Graphics, hdc);
+				HandleRef hdcHandleRef = new HandleRef(e.Graphics, hdc);
 				Rectangle rect = this.ClientRectangle;
 
 				HandleRef hwndHandleRef = new HandleRef(this, this.Handle);
-				NativeMethods.DrawThemeParentBackground(hwndHandleRef, hReDC, ref rect);
+				NativeMethods.DrawThemeParentBackground(hwndHandleRef, hdcHandleRef, ref rect);
 				e.Graphics.ReleaseHdc(hdc);
 			} 
 			else 
@@ -411,8 +411,8 @@ namespace LanteRia.Components.WindowsUI
 					break;
 			}
 
-			HandleRef hwndHandleRef = new HandleRef(this, hTheme);
-			NativeMethods.DrawThemeBackground(hwndHandleRef, hdcHandleRef, NativeMethods.BP_CHECKBOX, iStateID, ref r, ref clipRect);
+			HandleRef themeHandleRef = new HandleRef(this, hTheme);
+			NativeMethods.DrawThemeBackground(themeHandleRef, hdcHandleRef, NativeMethods.BP_CHECKBOX, iStateID, ref r, ref clipRect);
 		}
 
 
@@ -429,19 +429,19 @@ namespace LanteRia.Components.WindowsUI
 				case (ContentAlignment.BottomLeft) :
 				case (ContentAlignment.MiddleLeft) :
 				case (ContentAlignment.TopLeft) :
-					uFormat = 0 /* DT_LEFT */;
+					uFormat = NativeMethods.DT_LEFT;
 					break;
 
 				case (ContentAlignment.BottomCenter) :
 				case (ContentAlignment.MiddleCenter) :
 				case (ContentAlignment.TopCenter) :
-					uFormat = 1 /* DT_CENTER */;
+					uFormat = NativeMethods.DT_CENTER;
 					break;
 
 				case (ContentAlignment.BottomRight) :
 				case (ContentAlignment.MiddleRight) :
 				case (ContentAlignment.TopRight) :
-					uFormat = 2 /* DT_RIGHT */;
+					uFormat = NativeMethods.DT_RIGHT;
 					break;
 			}
   
@@ -451,8 +451,8 @@ namespace LanteRia.Components.WindowsUI
 			// Word wrap applies to both the measuring and the drawing call; DT_NOCLIP lets the
 			// text run past the rectangle.
 			uFormat = uFormat |
-				0x10 /* DT_WORDBREAK */ |
-				0x100 /* DT_NOCLIP */;
+				NativeMethods.DT_WORDBREAK |
+				NativeMethods.DT_NOCLIP;
 
 			// With keyboard cues hidden, an & still marks a mnemonic but is not underlined.
 			if (!this.ShowKeyboardCues) 

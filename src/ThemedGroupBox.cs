@@ -55,8 +55,8 @@ namespace LanteRia.Components.WindowsUI
 			{
 				if (this.hTheme != IntPtr.Zero) 
 				{
-					HandleRef hwndHandleRef = new HandleRef(this, hTheme);
-					NativeMethods.CloseThemeData(hwndHandleRef);
+					HandleRef themeHandleRef = new HandleRef(this, hTheme);
+					NativeMethods.CloseThemeData(themeHandleRef);
 				}
 
 				if(components != null)
@@ -122,10 +122,10 @@ namespace LanteRia.Components.WindowsUI
 			// draw, which reads it as left, top, right, bottom.
 			Rectangle paintRect = new Rectangle((int) Math.Ceiling(visibleClipBounds.X), (int) Math.Ceiling(visibleClipBounds.Y), (int) Math.Ceiling(visibleClipBounds.Right), (int) Math.Ceiling(visibleClipBounds.Bottom));
 			// State id 1 when enabled, 2 when disabled.
-			int iStateID = (this.Enabled ? 1 : 2);
+			int iStateID = (this.Enabled ? NativeMethods.GBS_NORMAL : NativeMethods.GBS_DISABLED);
 			IntPtr hdc = e.Graphics.GetHdc();
 			HandleRef hdcHandleRef = new HandleRef(e.Graphics, hdc);
-			HandleRef hwndHandleRef = new HandleRef(this, hTheme);
+			HandleRef themeHandleRef = new HandleRef(this, hTheme);
 
 			foreach (Control c in this.Controls)
 			{
@@ -139,7 +139,7 @@ namespace LanteRia.Components.WindowsUI
 				}
 			}
 
-			NativeMethods.DrawThemeBackground(hwndHandleRef, hdcHandleRef, NativeMethods.BP_GROUPBOX, iStateID, ref backgroundRect, ref paintRect);
+			NativeMethods.DrawThemeBackground(themeHandleRef, hdcHandleRef, NativeMethods.BP_GROUPBOX, iStateID, ref backgroundRect, ref paintRect);
 
 			if ((this.Text != null) && (this.Text.Length > 0)) 
 			{
@@ -155,21 +155,21 @@ namespace LanteRia.Components.WindowsUI
 				// under the caption.
 				Rectangle textPaintRect = new Rectangle(7, 0, szText.Width + 11, szText.Height);
 
-				HandleRef hwndHandleRef2 = new HandleRef(this, this.Handle);
-				NativeMethods.DrawThemeParentBackground(hwndHandleRef2, hdcHandleRef, ref textPaintRect);
+				HandleRef hwndHandleRef = new HandleRef(this, this.Handle);
+				NativeMethods.DrawThemeParentBackground(hwndHandleRef, hdcHandleRef, ref textPaintRect);
 
 				// The caption itself starts two pixels further right, at x=9, on a single line.
 				Rectangle textRect = new Rectangle(9, 0, szText.Width + 11, szText.Height);
-				const Int32 iFlags = 0x20 /* DT_SINGLELINE */;
+				const Int32 iFlags = NativeMethods.DT_SINGLELINE;
 
 				if (this.Enabled) 
 				{
 					// A length of -1 lets the theme take the string's full length.
-					NativeMethods.DrawThemeText(hwndHandleRef, hdcHandleRef, NativeMethods.BP_GROUPBOX, NativeMethods.GBS_NORMAL, this.Text, -1, iFlags, 0, ref textRect);
+					NativeMethods.DrawThemeText(themeHandleRef, hdcHandleRef, NativeMethods.BP_GROUPBOX, NativeMethods.GBS_NORMAL, this.Text, -1, iFlags, 0, ref textRect);
 				}
 				else 
 				{
-					NativeMethods.DrawThemeText(hwndHandleRef, hdcHandleRef, NativeMethods.BP_GROUPBOX, NativeMethods.GBS_DISABLED, this.Text, -1, iFlags, 0, ref textRect);
+					NativeMethods.DrawThemeText(themeHandleRef, hdcHandleRef, NativeMethods.BP_GROUPBOX, NativeMethods.GBS_DISABLED, this.Text, -1, iFlags, 0, ref textRect);
 				}
 
 				HandleRef hdcOldFontHandleRef = new HandleRef(this.Font, hFontDefault);

@@ -110,19 +110,19 @@ namespace LanteRia.Components.WindowsUI
 						case (ContentAlignment.BottomLeft) :
 						case (ContentAlignment.MiddleLeft) :
 						case (ContentAlignment.TopLeft) :
-							uFormat = 0 /* DT_LEFT */;
+							uFormat = NativeMethods.DT_LEFT;
 							break;
 
 						case (ContentAlignment.BottomCenter) :
 						case (ContentAlignment.MiddleCenter) :
 						case (ContentAlignment.TopCenter) :
-							uFormat = 1 /* DT_CENTER */;
+							uFormat = NativeMethods.DT_CENTER;
 							break;
 
 						case (ContentAlignment.BottomRight) :
 						case (ContentAlignment.MiddleRight) :
 						case (ContentAlignment.TopRight) :
-							uFormat = 2 /* DT_RIGHT */;
+							uFormat = NativeMethods.DT_RIGHT;
 							break;
 					}
   
@@ -131,8 +131,8 @@ namespace LanteRia.Components.WindowsUI
 
 					// Without DT_NOCLIP the text is clipped to the client rectangle.
 					uFormat = uFormat |
-						0x10 /* DT_WORDBREAK */ |
-						0x40 /* DT_EXPANDTABS */;
+						NativeMethods.DT_WORDBREAK |
+						NativeMethods.DT_EXPANDTABS;
 
 					if (!this.ShowKeyboardCues) 
 					{

@@ -148,41 +148,41 @@ namespace LanteRia.Components.WindowsUI
 				switch (this.TextAlign) 
 				{
 					case (ContentAlignment.TopLeft) :
-						uFormat = 0 /* DT_LEFT | DT_TOP */;
+						uFormat = NativeMethods.DT_LEFT | NativeMethods.DT_TOP;
 						break;
 					case (ContentAlignment.TopCenter) :
-						uFormat = 1 /* DT_CENTER | DT_TOP */;
+						uFormat = NativeMethods.DT_CENTER | NativeMethods.DT_TOP;
 						break;
 					case (ContentAlignment.TopRight) :
-						uFormat = 2 /* DT_RIGHT | DT_TOP */;
+						uFormat = NativeMethods.DT_RIGHT | NativeMethods.DT_TOP;
 						break;
 
 					case (ContentAlignment.MiddleLeft) :
-						uFormat = 4 /* DT_LEFT | DT_VCENTER */;
+						uFormat = NativeMethods.DT_LEFT | NativeMethods.DT_VCENTER;
 						break;
 					case (ContentAlignment.MiddleCenter) :
-						uFormat = 5 /* DT_CENTER | DT_VCENTER */;
+						uFormat = NativeMethods.DT_CENTER | NativeMethods.DT_VCENTER;
 						break;
 					case (ContentAlignment.MiddleRight) :
-						uFormat = 6 /* DT_RIGHT | DT_VCENTER */;
+						uFormat = NativeMethods.DT_RIGHT | NativeMethods.DT_VCENTER;
 						break;
 
 					case (ContentAlignment.BottomLeft) :
-						uFormat = 8 /* DT_LEFT | DT_BOTTOM */;
+						uFormat = NativeMethods.DT_LEFT | NativeMethods.DT_BOTTOM;
 						break;
 					case (ContentAlignment.BottomCenter) :
-						uFormat = 9 /* DT_CENTER | DT_BOTTOM */;
+						uFormat = NativeMethods.DT_CENTER | NativeMethods.DT_BOTTOM;
 						break;
 					case (ContentAlignment.BottomRight) :
-						uFormat = 10 /* DT_RIGHT | DT_BOTTOM */;
+						uFormat = NativeMethods.DT_RIGHT | NativeMethods.DT_BOTTOM;
 						break;
 				}
 
 				const Int32 DT_HIDEPREFIX = 0x100000;
 
 				uFormat = uFormat | 
-					0x10 /* DT_WORDBREAK */ | 
-					0x40 /* DT_EXPANDTABS */;
+					NativeMethods.DT_WORDBREAK | 
+					NativeMethods.DT_EXPANDTABS;
 
 				if (!this.ShowKeyboardCues) 
 				{
@@ -201,12 +201,12 @@ namespace LanteRia.Components.WindowsUI
 				HandleRef underlineHandleRef = new HandleRef(underline, underline.ToHfont());
 				IntPtr hFontDefault = NativeMethods.SelectObject(hdcHandleRef, underlineHandleRef);
 
-				if ((uFormat & (4 /* DT_VCENTER */ | 8 /* DT_BOTTOM */)) != 0)
+				if ((uFormat & (NativeMethods.DT_VCENTER | NativeMethods.DT_BOTTOM)) != 0)
 				{
 					RECT textRectangle = clientRectangle;
-					NativeMethods.DrawText(hdcHandleRef, this.Text, this.Text.Length, ref textRectangle, uFormat | 0x400 /* DT_CALCRECT */);
+					NativeMethods.DrawText(hdcHandleRef, this.Text, this.Text.Length, ref textRectangle, uFormat | NativeMethods.DT_CALCRECT);
 					int spare = (clientRectangle.bottom - clientRectangle.top) - (textRectangle.bottom - textRectangle.top);
-					clientRectangle.top += ((uFormat & 4 /* DT_VCENTER */) != 0) ? spare / 2 : spare;
+					clientRectangle.top += ((uFormat & NativeMethods.DT_VCENTER) != 0) ? spare / 2 : spare;
 				}
 
 				NativeMethods.SetBkMode(hdcHandleRef, 1 /* TRANSPARENT */);
