@@ -41,7 +41,7 @@ namespace LanteRia.Components.WindowsUI
                    
                     int index = ((int)knownColor - (int)KnownColor.Transparent);
                    if (index >= 0 && index < this.Items.Count)
-                       this.SelectedIndex = (int)knownColor - (int)KnownColor.Transparent;
+                       this.SelectedIndex = index;
                 }
             }
         }

@@ -428,8 +428,6 @@ namespace LanteRia.Components.WindowsUI
 		{
 			if(!this.cancelItemChanged)
 			{
-				CurrencyManager cm = (CurrencyManager)sender;
-
 				// The changed item's row is bound again. Guard on the child count: for example,
 				// index 2 needs at least three children, with rows being the first children in list
 				// order. An index of -1 names no item and no row to bind.

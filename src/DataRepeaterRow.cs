@@ -136,8 +136,8 @@ namespace LanteRia.Components.WindowsUI
 				// Releases the theme handle opened in OnPaint.
 				if( hTheme != IntPtr.Zero )
 				{
-					HandleRef hTheme_cp = new HandleRef( this, hTheme );
-					NativeMethods.CloseThemeData( hTheme_cp );
+					HandleRef hThemeHandleRef = new HandleRef( this, hTheme );
+					NativeMethods.CloseThemeData( hThemeHandleRef );
 				}
 
 				if( components != null )
@@ -452,10 +452,9 @@ namespace LanteRia.Components.WindowsUI
 								// Index property is used first, then a field named index, _index
 								// or m_index; items with none of these are left as they are.
 								PropertyInfo info = dataRepeaterRow.DataItem.GetType().GetProperty("Index", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-								PropertyInfo index = info;
-								if (info != null && index.CanWrite)
+								if (info != null && info.CanWrite)
 								{
-									index.SetValue(dataRepeaterRow.DataItem, control.TabIndex, null);
+									info.SetValue(dataRepeaterRow.DataItem, control.TabIndex, null);
 								} else {
 									FieldInfo fi = dataRepeaterRow.DataItem.GetType().GetField("index", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 									if (fi != null) {
@@ -656,19 +655,19 @@ namespace LanteRia.Components.WindowsUI
 				else 
 					itemState = 1;
 
-				HandleRef hTheme_cp = new HandleRef( this, hTheme );
-				HandleRef hdcTarget_cp = new HandleRef( e.Graphics, hdcTarget );
-				NativeMethods.DrawThemeBackground( hTheme_cp,
-					hdcTarget_cp,
-					(int)1,
-					(int)itemState,
+				HandleRef hThemeHandleRef = new HandleRef( this, hTheme );
+				HandleRef hdcTargetHandleRef = new HandleRef( e.Graphics, hdcTarget );
+				NativeMethods.DrawThemeBackground( hThemeHandleRef,
+					hdcTargetHandleRef,
+					1,
+					itemState,
 					ref outer,
 					ref outer);
 
-				NativeMethods.DrawThemeBackground( hTheme_cp,
-					hdcTarget_cp,
-					(int)2,
-					(int)1,
+				NativeMethods.DrawThemeBackground( hThemeHandleRef,
+					hdcTargetHandleRef,
+					2,
+					1,
 					ref inner,
 					ref inner);
 

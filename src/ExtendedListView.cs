@@ -576,8 +576,7 @@ namespace LanteRia.Components.WindowsUI
 										// An ImageIndex value that is not an int is ignored.
 										if (imageIndexProperty is int)
 										{
-											int imageIndex = (int)imageIndexProperty;
-											lvi.ImageIndex = imageIndex;
+											lvi.ImageIndex = (int)imageIndexProperty;
 										}
 									}
 									else if (pdc[j].Name != this.valueMember)
@@ -613,9 +612,7 @@ namespace LanteRia.Components.WindowsUI
 										if (!(imageIndexProperty is int))
 											break;
 
-										int imageIndex = (int)imageIndexProperty;
-
-										lvi.ImageIndex = imageIndex;
+										lvi.ImageIndex = (int)imageIndexProperty;
 
 										break;
 									}

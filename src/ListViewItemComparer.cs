@@ -38,15 +38,15 @@ namespace LanteRia.Components.WindowsUI
 				lviy = (ListViewItem)y;
 				// The column's index picks the subitem, so every row needs at least that many
 				// subitems.
-				lvisubix = ((ListViewItem)x).SubItems[column.Index];
-				lvisubiy = ((ListViewItem)y).SubItems[column.Index];
+				lvisubix = lvix.SubItems[column.Index];
+				lvisubiy = lviy.SubItems[column.Index];
 			}
 			else
 			{
 				lviy = (ListViewItem)x;
 				lvix = (ListViewItem)y;
-				lvisubiy = ((ListViewItem)x).SubItems[column.Index];
-				lvisubix = ((ListViewItem)y).SubItems[column.Index];
+				lvisubiy = lviy.SubItems[column.Index];
+				lvisubix = lvix.SubItems[column.Index];
 			}
 
 			ExtendedListView lvw = (ExtendedListView)column.ListView;
@@ -67,8 +67,8 @@ namespace LanteRia.Components.WindowsUI
 						// where plain text order would put it first.
 						try
 						{
-							decimal d1 = Decimal.Parse(lvisubix.Text, @System.Globalization.NumberStyles.Currency);
-							decimal d2 = Decimal.Parse(lvisubiy.Text, @System.Globalization.NumberStyles.Currency);
+							decimal d1 = Decimal.Parse(lvisubix.Text, System.Globalization.NumberStyles.Currency);
+							decimal d2 = Decimal.Parse(lvisubiy.Text, System.Globalization.NumberStyles.Currency);
 
 							return Decimal.Compare(d1, d2);
 						}
